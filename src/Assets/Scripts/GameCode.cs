@@ -1,0 +1,10 @@
+using System;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class GameCode
+{   
+    public GameCode()
+    {
+    }
+}

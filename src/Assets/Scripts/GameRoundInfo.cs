@@ -1,0 +1,132 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
+
+[Serializable]
+public class GameRoundInfo
+{
+	public int scoreMulti;
+	public Array objectiveList;
+	public int coinNum;
+	public int periodCoinNum;
+	public int coinWithoutMagnetNum;
+	public int distance;
+	public int invinNum;
+	public int invisNum;
+	public int magnetNum;
+	public Array goodsList;
+	public int maxInvinSeqNum;
+	public int maxInvisSeqNum;
+	public int maxMagnetSeqNum;
+	public int barrierDestroyNum;
+	public int barrierThroughNum;
+	public int periodDestroyNum;
+	public int boostNum;
+	public bool hasNotifyHighestScore;
+	public float barrierScore;
+    
+    public GameRoundInfo()
+    {
+        scoreMulti = 1;
+        objectiveList = new Array((object[]) new object[0]);
+        coinNum = 0;
+        periodCoinNum = 0;
+        coinWithoutMagnetNum = 0;
+        distance = 0;
+        invinNum = 0;
+        invisNum = 0;
+        magnetNum = 0;
+        goodsList = new Array((object[]) new object[0]);
+        maxInvinSeqNum = 0;
+        maxInvisSeqNum = 0;
+        maxMagnetSeqNum = 0;
+        barrierDestroyNum = 0;
+        barrierThroughNum = 0;
+        periodDestroyNum = 0;
+        boostNum = 0;
+        hasNotifyHighestScore = false;
+        barrierScore = 0f;
+    }
+    
+    public virtual int GetScore()
+    {
+        return (int) (scoreMulti * distance * Rule.GetDistRate(distance) + scoreMulti * coinNum * 4 + barrierScore);
+    }
+    
+    public virtual void SettleBarrierDestroyScore()
+    {
+        barrierScore += Rule.GetBarrierScore(periodDestroyNum, scoreMulti, GameMgr.instance.isBoostBeforeSettle);
+        periodDestroyNum = 0;
+    }
+
+    public virtual void SettleCoinScore()
+    {
+        coinNum += periodCoinNum;
+        periodCoinNum = 0;
+    }
+    
+    public virtual bool IsNoPowerUp()
+    {
+        bool flag = invinNum == 0;
+        if (flag)
+        {
+            flag = (invisNum == 0);
+        }
+        if (flag)
+        {
+            flag = (magnetNum == 0);
+        }
+        if (flag)
+        {
+            flag = (boostNum == 0);
+        }
+        return flag;
+    }
+    
+    public virtual void AddGoods(string id)
+    {
+        goodsList.Add(id);
+        int length = goodsList.length;
+        int num2 = 0;
+        for (int i = length - 1; i >= 0; i--)
+        {
+            string text = (string) goodsList[i];
+            if (text.Equals(id))
+            {
+                num2++;
+            }
+            else
+            {
+                break;
+            }
+        }
+        string text2 = id;
+        if (text2 == DataConstant.GOODS_MAGNET)
+        {
+            maxMagnetSeqNum = Mathf.Max(maxMagnetSeqNum, num2);
+            maxInvinSeqNum = (maxInvisSeqNum = 0);
+        }
+        else
+        {
+            if (text2 == DataConstant.GOODS_INVIN)
+            {
+                maxInvinSeqNum = Mathf.Max(maxInvinSeqNum, num2);
+                maxMagnetSeqNum = (maxInvisSeqNum = 0);
+            }
+            else
+            {
+                if (text2 == DataConstant.GOODS_INVIS)
+                {
+                    maxInvisSeqNum = Mathf.Max(maxInvisSeqNum, num2);
+                    maxMagnetSeqNum = (maxInvinSeqNum = 0);
+                }
+                else
+                {
+                    Debug.LogError("goods id error !");
+                }
+            }
+        }
+    }
+}

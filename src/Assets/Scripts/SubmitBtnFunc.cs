@@ -1,0 +1,21 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SubmitBtnFunc : MonoBehaviour
+{
+
+	public SubmitBtnFunc()
+	{
+	}
+	
+	public virtual void OnSubmitClick()
+	{
+		string nameString = scoreLabel.text;
+		nameString = nameString.Replace( ",", string.Empty ) ;
+		GameProcsCtl.ViewScore();
+	}
+	
+	public UILabel scoreLabel;
+	
+	public UIFacebookCtl fbCtl;
+}

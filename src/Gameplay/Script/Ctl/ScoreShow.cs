@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ScoreShow : MonoBehaviour {
+
+	public virtual void Main (){
+
+	}
+}

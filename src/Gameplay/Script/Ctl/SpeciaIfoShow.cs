@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SpecialIfoShow : MonoBehaviour {
+	
+	public virtual void Main (){
+		
+	}
+}

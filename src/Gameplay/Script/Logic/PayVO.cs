@@ -1,0 +1,7 @@
+using UnityEngine;
+[System.Serializable]
+public class PayVO {
+    public string id;
+    public float price;
+    public float coin;
+}
