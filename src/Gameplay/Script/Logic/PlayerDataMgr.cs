@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityScript.Lang;
+using LitJson;
 
 [System.Serializable]
 public class PlayerDataMgr {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityScript.Lang;
+using LitJson;
 
 [Serializable]
 public class DiscountMgr
@@ -12,7 +13,7 @@ public class DiscountMgr
 	private string DISCOUNT_DIR = "/sdcard/lorratia/xrunner/";
 	private string URL = "http://game-server.example/game/Main.php";
 	private WWW discountWWW;
-	private bool needUpdate;
+	private bool needUpdate = true;
 	private WWW discountPicWWW;
 	private bool needUpdatePic = true;
 	private float rate;

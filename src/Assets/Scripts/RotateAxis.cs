@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum RotateAxis
+{
+	X,
+	Y,
+	Z
+}

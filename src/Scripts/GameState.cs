@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum GameState
+{
+	Cover,
+	Start,
+	Running,
+	Paused,
+	Dead
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum PlayerState
+{
+	Passable,
+	Attractive,
+	Invincible,
+	Darkmode
+}
