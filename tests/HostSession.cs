@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+
+// Runs the built host as its own process, as a user would: its own prefs file in a temporary folder,
+// commands on standard input, what it prints on standard output. Several runs share the prefs file.
+public sealed class HostSession : IDisposable
+{
+	public readonly string Dir = Directory.CreateTempSubdirectory("xrunner-").FullName;
+	public string Proxy = "http://127.0.0.1:9";
+
+	static string HostDll()
+	{
+		string dir = AppContext.BaseDirectory;
+		string config = dir.Contains("/Release/") ? "Release" : "Debug";
+		while (!File.Exists(Path.Combine(dir, "Game.sln")))
+			dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+		return Path.Combine(dir, "host", "bin", config, "net10.0", "Host.dll");
+	}
+
+	public string Run(params string[] commands)
+	{
+		ProcessStartInfo info = new ProcessStartInfo("dotnet")
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			UseShellExecute = false,
+			WorkingDirectory = Dir,
+		};
+		info.ArgumentList.Add(HostDll());
+		info.ArgumentList.Add("--prefs");
+		info.ArgumentList.Add(Path.Combine(Dir, "prefs.json"));
+		info.Environment["http_proxy"] = Proxy;
+		info.Environment["HTTP_PROXY"] = Proxy;
+		info.Environment["no_proxy"] = "";
+		using (Process p = Process.Start(info))
+		{
+			Task<string> output = p.StandardOutput.ReadToEndAsync();
+			p.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+			p.StandardInput.Close();
+			if (!p.WaitForExit(180000))
+			{
+				p.Kill();
+				throw new TimeoutException("host did not end");
+			}
+			return output.Result;
+		}
+	}
+
+	// The blocks the `screen` commands printed, in order.
+	public static List<string[]> Screens(string output)
+	{
+		List<string[]> screens = new List<string[]>();
+		List<string> cur = null;
+		foreach (string line in output.Split('\n'))
+		{
+			if (line == "screen:")
+				cur = new List<string>();
+			else if (line == "end screen" && cur != null)
+			{
+				screens.Add(cur.ToArray());
+				cur = null;
+			}
+			else if (cur != null)
+				cur.Add(line);
+		}
+		return screens;
+	}
+
+	// The text of the label (or the sprite) whose path ends with pathEnd, or null when it is not shown.
+	public static string Shown(string[] screen, string pathEnd)
+	{
+		foreach (string line in screen)
+		{
+			int eq = line.IndexOf(" = ");
+			if (eq > 0 && line.Substring(0, eq).EndsWith(pathEnd))
+				return line.Substring(eq + 3);
+		}
+		return null;
+	}
+
+	public static int Lines(string output, string start)
+	{
+		return output.Split('\n').Count(l => l.StartsWith(start));
+	}
+
+	public void Dispose()
+	{
+		try { Directory.Delete(Dir, true); } catch (IOException) { }
+	}
+}
