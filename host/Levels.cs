@@ -56,6 +56,15 @@ public static class Levels
 		return move;
 	}
 
+	// Fades in when played forward, out when played back.
+	static void Fade(GameObject go)
+	{
+		TweenColor tween = Add<TweenColor>(go);
+		tween.from = Color.clear;
+		tween.to = Color.white;
+		tween.enabled = false;
+	}
+
 	static AudioClip Clip(string name) { return (AudioClip)Resources.Load("Sound/" + name, typeof(AudioClip)); }
 	static Texture2D Tex(string name) { return (Texture2D)Resources.Load("Logo/" + name, typeof(Texture2D)); }
 
@@ -231,8 +240,8 @@ public static class Levels
 		crystal.mCalcNumWidth = numWidth;
 		GameObject endScore = Obj("EndScoreShow", ifo2.transform);
 		Panel(endScore, time, -60, -10);
-		Add<TweenColor>(Label("num", endScore.transform, "0").gameObject);
-		Add<TweenColor>(Sprite("UISprite", endScore.transform, "crystal_plus").gameObject);
+		Fade(Label("num", endScore.transform, "0").gameObject);
+		Fade(Sprite("UISprite", endScore.transform, "crystal_plus").gameObject);
 		crystal.mEndScoreShow = endScore;
 		kickBox.mKickBoxObj = Label("UILabel-kickbox", ifo2.transform, "0", 100).gameObject;
 		GameObject kickScore = Obj("KickScoreShow", ifo2.transform, 100, -40);
@@ -402,7 +411,7 @@ public static class Levels
 		ui.UIRDistanceNum = Label("UILabel-distance", board, "0m", 0, 100);
 		over.UILabelRmulti = Label("UILabel-multi", board, "1", 0, 50);
 		Sprite("Button-Achivs-cup", Obj("AchivsShow", board, -150, 50).transform, "achivs_cup_uncomp");
-		GameObject gain = Obj("GainAchivs", boardObj.transform, 150, -190);
+		GameObject gain = Obj("GainAchivs", boardObj.transform, Hidden, -190);
 		Sprite("UILabel", gain.transform, "achivscomp_1");
 		gain.SetActive(false);
 		SubmitBtnFunc share = Add<SubmitBtnFunc>(Obj("Button-Share", board, 0, -250));

@@ -91,7 +91,8 @@ public static class Program
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	// What the screen shows: the active widgets that lie across the screen's width (panels slide off sideways).
+	// What the screen shows: the active, not fully transparent widgets that lie across the screen's width
+	// (panels slide off sideways).
 	static void Screen()
 	{
 		Print("screen:");
@@ -107,10 +108,10 @@ public static class Program
 		if (Math.Abs(t.position.x - originX) <= UnityEngine.Screen.width / 2 + 20)
 		{
 			UILabel label = t.GetComponent<UILabel>();
-			if (label != null && label.enabled)
+			if (label != null && label.enabled && label.color.a > 0)
 				Print("label " + PathOf(t) + " = " + label.text);
 			UISprite sprite = t.GetComponent<UISprite>();
-			if (sprite != null && sprite.enabled)
+			if (sprite != null && sprite.enabled && sprite.color.a > 0)
 				Print("sprite " + PathOf(t) + " = " + sprite.spriteName);
 		}
 		for (int i = 0; i < t.childCount; i++)
@@ -127,7 +128,7 @@ public static class Program
 		}
 		Print("inspect " + PathOf(go.transform) + (go.activeInHierarchy ? "" : " (inactive)"));
 		Transform t = go.transform;
-		Print("  Transform position = " + t.position + ", localPosition = " + t.localPosition + ", rotation = " + t.eulerAngles + ", localScale = " + t.localScale);
+		Print("  Transform position = " + t.position + ", localPosition = " + t.localPosition + ", rotation = " + t.eulerAngles + ", localScale = " + t.localScale + ", children = " + t.childCount);
 		foreach (Component c in go.GetComponents<Component>())
 		{
 			if (c is Transform)
@@ -135,6 +136,9 @@ public static class Program
 			StringBuilder sb = new StringBuilder("  " + c.GetType().Name);
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 				sb.Append(" | ").Append(f.Name).Append(" = ").Append(Show(f.GetValue(c)));
+			Material material = c is Renderer ? ((Renderer)c).sharedMaterial : null;
+			if (material != null)
+				sb.Append(" | material = ").Append(material.name).Append(" | mainTexture = ").Append(Show(material.mainTexture));
 			Print(sb.ToString());
 		}
 	}

@@ -12,7 +12,7 @@ public sealed class HostSession : IDisposable
 	public readonly string Dir = Directory.CreateTempSubdirectory("xrunner-").FullName;
 	public string Proxy = "http://127.0.0.1:9";
 
-	static string HostDll()
+	public static string HostDllPath()
 	{
 		string dir = AppContext.BaseDirectory;
 		string config = dir.Contains("/Release/") ? "Release" : "Debug";
@@ -30,7 +30,7 @@ public sealed class HostSession : IDisposable
 			UseShellExecute = false,
 			WorkingDirectory = Dir,
 		};
-		info.ArgumentList.Add(HostDll());
+		info.ArgumentList.Add(HostDllPath());
 		info.ArgumentList.Add("--prefs");
 		info.ArgumentList.Add(Path.Combine(Dir, "prefs.json"));
 		info.Environment["http_proxy"] = Proxy;
@@ -90,5 +90,48 @@ public sealed class HostSession : IDisposable
 	public void Dispose()
 	{
 		try { Directory.Delete(Dir, true); } catch (IOException) { }
+	}
+}
+
+// The host kept running: commands go in as the test decides them, each batch answered up to its closing `screen`.
+public sealed class LiveHost : IDisposable
+{
+	readonly Process process;
+
+	public LiveHost(HostSession session, string prefsJson = null)
+	{
+		if (prefsJson != null)
+			File.WriteAllText(Path.Combine(session.Dir, "prefs.json"), prefsJson);
+		ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = session.Dir };
+		info.ArgumentList.Add(HostSession.HostDllPath());
+		info.ArgumentList.Add("--prefs");
+		info.ArgumentList.Add(Path.Combine(session.Dir, "prefs.json"));
+		info.Environment["http_proxy"] = session.Proxy;
+		info.Environment["HTTP_PROXY"] = session.Proxy;
+		process = Process.Start(info);
+	}
+
+	// Runs the commands, then `screen`; returns what was printed, the screen last.
+	public string Send(params string[] commands)
+	{
+		process.StandardInput.Write(string.Join("\n", commands.Concat(new[] { "screen" })) + "\n");
+		process.StandardInput.Flush();
+		List<string> lines = new List<string>();
+		string line;
+		while ((line = process.StandardOutput.ReadLine()) != null)
+		{
+			lines.Add(line);
+			if (line == "end screen")
+				break;
+		}
+		return string.Join("\n", lines);
+	}
+
+	public void Dispose()
+	{
+		process.StandardInput.Write("quit\n");
+		process.StandardInput.Close();
+		process.WaitForExit(60000);
+		process.Dispose();
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's engine components and services that the scripts call: rendering state
 // (nothing is drawn), Animation (plays any clip name), AudioSource (state only, no sound), Camera, GUI,
 // Resources (the copied Resources folder, blank placeholders for missing art and sound), PlayerPrefs
-// (a JSON file the host names) and Input (set by the host). Written from the callers, not Unity's source.
+// (a JSON file the host names) and Input (set by the host). Art that has a file (a blank image) comes back as a blank texture. Written from the callers, not Unity's source.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -439,6 +439,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
 		static readonly string[] s_textExtensions = { ".xml", ".txt", ".json", ".bytes" };
+		static readonly string[] s_imageExtensions = { ".png", ".jpg" };
 
 		public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
@@ -463,6 +464,9 @@ namespace UnityEngine
 				if (File.Exists(file) && (type == null || type.IsAssignableFrom(typeof(TextAsset))))
 					return new TextAsset(name, File.ReadAllText(file));
 			}
+			foreach (string ext in s_imageExtensions)
+				if (File.Exists(Path.Combine(Root, path + ext)) && (type == null || type.IsAssignableFrom(typeof(Texture2D))))
+					return new Texture2D(4, 4) { name = name };
 			if (type == null || type == typeof(GameObject) || type == typeof(Object))
 				return Placeholder(name);
 			if (typeof(Texture).IsAssignableFrom(type))

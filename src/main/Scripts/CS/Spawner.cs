@@ -93,6 +93,7 @@ public class Spawner
 		if (type == TYPE_PREFAB) {
 			GameObject prefab = key as GameObject;
 			obj = (GameObject)UnityEngine.Object.Instantiate (prefab);
+			obj.SetActiveRecursively (true);
 			obj.name = prefab.name + (cacheItems.length + 1);
 		} else if (type == TYPE_NAME) {
 			obj = new GameObject (key + (cacheItems.length + 1).ToString ());
