@@ -215,10 +215,11 @@ public static class Levels
 		GameObject cover = Obj("Cover", root);
 		ui.UICover = cover;
 		ui.CoverBg = Sprite("CoverBg", cover.transform, "cover_bg").gameObject;
-		ui.PanelMainStartBtn = MainButton("MainStartBtn", cover.transform, time, "Travel", 150);
-		ui.PanelMainStoreBtn = MainButton("MainStoreBtn", cover.transform, time, "Power Up", 50);
-		ui.PanelMainRankBtn = MainButton("MainRankBtn", cover.transform, time, "Stats", -50);
-		ui.PanelMainMoreBtn = MainButton("MainMoreBtn", cover.transform, time, "More", -150);
+		Transform lights = Obj("MainBtnLights", root).transform;
+		ui.PanelMainStartBtn = MainButton("MainStartBtn", cover.transform, lights, time, "Travel", 150);
+		ui.PanelMainStoreBtn = MainButton("MainStoreBtn", cover.transform, lights, time, "Power Up", 50);
+		ui.PanelMainRankBtn = MainButton("MainRankBtn", cover.transform, lights, time, "Stats", -50);
+		ui.PanelMainMoreBtn = MainButton("MainMoreBtn", cover.transform, lights, time, "More", -150);
 		ui.UISpriteNewMore = Sprite("UISprite-newmore", ui.PanelMainMoreBtn.transform, "new_more").gameObject;
 		GameObject mainMusic = Obj("MainMusicbtn", cover.transform);
 		(ui.MusicBtn = Add<MusicBtnCtl>(mainMusic)).SoundPng = Sprite("SoundPng", mainMusic.transform, "pause_music_on");
@@ -352,8 +353,8 @@ public static class Levels
 		ui.discountMet = discountPic;
 		GameObject discountUI = Obj("DiscountUI", root);
 		Label("UILabel-discount", discountUI.transform, "Sale!", 0, 300);
-		Button("Button-CloseDiscount", discountUI.transform, "Close", -300);
-		Button("Button-GoShop", discountUI.transform, "Go to shop", -200);
+		Label("Button-CloseDiscount", discountUI.transform, "Close", 0, -300);
+		Label("Button-GoShop", discountUI.transform, "Go to shop", 0, -200);
 		ui.discountUI = discountUI;
 
 		invis.mInitCoverInvisObj = new[] { pause, ui.UIOver, gameIfo, store.UIStore, rank.PanelRankObj,
@@ -387,14 +388,15 @@ public static class Levels
 		return shadow;
 	}
 
-	static PanelMove MainButton(string name, Transform cover, TimeMng time, string text, float y)
+	// A main button on the cover; its light while pressed (MainBtnAnimctl) lies outside the cover.
+	static PanelMove MainButton(string name, Transform cover, Transform lights, TimeMng time, string text, float y)
 	{
 		GameObject go = Obj(name, cover, 0, y);
 		PanelMove move = Panel(go, time, 120, Hidden);
 		Sprite("bg", go.transform, "main_btn");
 		GameObject zi = Label("zi", go.transform, text).gameObject;
 		MainBtnAnimctl anim = Add<MainBtnAnimctl>(go);
-		anim.mAnim = Sprite("anim", go.transform, "main_btn_light").gameObject;
+		anim.mAnim = Sprite(name + "-anim", lights, "main_btn_light", 120, y).gameObject;
 		anim.mAnim.SetActive(false);
 		anim.zi = zi;
 		return move;

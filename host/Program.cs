@@ -6,7 +6,7 @@
 //   send PATH METHOD [ARG]   GameObject.Find(PATH).SendMessage(METHOD, ARG): a tapped button, or the Android side
 //   screen                   the path and text of each shown UILabel, the sprite of each shown UISprite
 //   inspect PATH             the public fields of each component on that object
-//   add TYPE                 a blank placeholder object with that MonoBehaviour attached
+//   add TYPE                 a blank placeholder object (at 0, 10, 0) with that MonoBehaviour attached
 // Usage: dotnet run --project host [-- --prefs FILE]   (the player prefs file, playerprefs.json by default)
 using System;
 using System.Collections;
@@ -138,7 +138,8 @@ public static class Program
 				sb.Append(" | ").Append(f.Name).Append(" = ").Append(Show(f.GetValue(c)));
 			Material material = c is Renderer ? ((Renderer)c).sharedMaterial : null;
 			if (material != null)
-				sb.Append(" | material = ").Append(material.name).Append(" | mainTexture = ").Append(Show(material.mainTexture));
+				sb.Append(" | material = ").Append(material.name).Append(" | mainTexture = ").Append(Show(material.mainTexture))
+					.Append(" | mainTextureOffset = ").Append(material.mainTextureOffset);
 			Print(sb.ToString());
 		}
 	}
@@ -172,6 +173,7 @@ public static class Program
 			return;
 		}
 		GameObject go = new GameObject(typeName);
+		go.transform.position = new Vector3(0, 10, 0);
 		go.AddComponent(typeof(MeshRenderer));
 		go.AddComponent(typeof(Animation));
 		go.AddComponent(typeof(ParticleEmitter));

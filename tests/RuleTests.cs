@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.IO;
 using UnityEngine;
 using Xunit;
 using Array = UnityScript.Lang.Array;
@@ -177,5 +179,40 @@ public class RuleTests
 		StyleParser styles = StyleParser.Instance();
 		foreach (string id in new[] { "101", "204", "104", "0", "202", "103", "111", "201", "102", "203", UnitCacheMgr.GRID_STYLE })
 			Assert.NotNull(styles.GetStyle(id));
+	}
+
+	[Fact]
+	public void CoinValueUpgradeMultipliesCoinsFromItsDistance()
+	{
+		GameMgr.instance = new GameMgr();
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+		PlayerDataMgr data = new PlayerDataMgr();
+		UpgradeVO coinValue = data.dataParser.GetUpgradeVO(DataConstant.UPGRADE_COIN_VALUE);
+		Assert.Equal(1, data.GetCoinMulti(5000));
+		coinValue.level = 2;
+		Assert.Equal(1, data.GetCoinMulti(1999));
+		Assert.Equal(2, data.GetCoinMulti(2000));
+		Assert.Equal(3, data.GetCoinMulti(4000));
+		coinValue.level = 0;
+	}
+
+	[Fact]
+	public void CommonFunctionsFindByTagAndConvertInput()
+	{
+		GameObject near = new GameObject("near") { tag = "Finish" };
+		GameObject far = new GameObject("far") { tag = "Finish" };
+		far.transform.position = new Vector3(0, 0, 50);
+		ArrayList found = CommonFunctions.GetGameObjectALByTag("Finish");
+		Assert.Equal(2, found.Count);
+		Assert.Same(far, CommonFunctions.FindClosestGameObject(new Vector3(0, 0, 40), found));
+		Assert.Same(near, CommonFunctions.GetGameObjectByTag("Finish"));
+		Assert.NotNull(CommonFunctions.GetComponentByTag("Finish", "Transform"));
+		Assert.Null(CommonFunctions.GetComponentByTag("Finish", "Camera"));
+		Assert.Equal(1, CommonFunctions.WindowsPhaseToTouchPhase(EventType.MouseDrag));
+		Assert.Equal(3, CommonFunctions.WindowsPhaseToTouchPhase(EventType.MouseUp));
+		Assert.Equal(-90f, CommonFunctions.GetConvertedAngle(270));
+		Assert.Equal(new Vector2(), CommonFunctions.WorldToScreenPosition(Vector3.zero));
+		UnityEngine.Object.Destroy(near);
+		UnityEngine.Object.Destroy(far);
 	}
 }

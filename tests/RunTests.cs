@@ -8,11 +8,11 @@ using Xunit;
 // J3, J4, J5, J15: rounds played from the host.
 public class RunTests
 {
-	// A player who has done the guide; finished lists the objectives already met.
-	public static string Returning(string finished = "", int coins = 0)
+	// A player who has done the guide; finished lists the objectives already met, goods the goods owned ("\"1\":2").
+	public static string Returning(string finished = "", int coins = 0, string goods = "", int highScore = 0, int longestRun = 0, int mostCoins = 0)
 	{
-		string data = "{\"coinCount\":" + coins + ",\"gameCount\":3,\"highestScore\":0,\"longestRun\":0,\"mostCoins\":0,\"sound\":1,\"music\":1,\"newPlayer\":0," +
-			"\"objectiveIdList\":[" + finished + "],\"newObjectiveIdList\":[],\"upgradeMap\":{},\"goodsMap\":{}}";
+		string data = "{\"coinCount\":" + coins + ",\"gameCount\":3,\"highestScore\":" + highScore + ",\"longestRun\":" + longestRun + ",\"mostCoins\":" + mostCoins +
+			",\"sound\":1,\"music\":1,\"newPlayer\":0,\"objectiveIdList\":[" + finished + "],\"newObjectiveIdList\":[],\"upgradeMap\":{},\"goodsMap\":{" + goods + "}}";
 		return "{\"playerdata\":" + System.Text.Json.JsonSerializer.Serialize(data) + "}";
 	}
 
