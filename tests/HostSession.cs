@@ -12,13 +12,16 @@ public sealed class HostSession : IDisposable
 	public readonly string Dir = Directory.CreateTempSubdirectory("xrunner-").FullName;
 	public string Proxy = "http://127.0.0.1:9";
 
-	public static string HostDllPath()
+	public static string HostDllPath() { return Built("host", "Host.dll"); }
+
+	// A program of the solution as built beside the tests.
+	public static string Built(string project, string dll)
 	{
 		string dir = AppContext.BaseDirectory;
 		string config = dir.Contains("/Release/") ? "Release" : "Debug";
 		while (!File.Exists(Path.Combine(dir, "Game.sln")))
 			dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-		return Path.Combine(dir, "host", "bin", config, "net10.0", "Host.dll");
+		return Path.Combine(dir, project, "bin", config, "net10.0", dll);
 	}
 
 	public string Run(params string[] commands)
@@ -132,6 +135,32 @@ public sealed class LiveHost : IDisposable
 		process.StandardInput.Write("quit\n");
 		process.StandardInput.Close();
 		process.WaitForExit(60000);
+		process.Dispose();
+	}
+}
+
+// The game server's stand-in on a free loopback port; the session's host reaches it through http_proxy.
+public sealed class GameServer : IDisposable
+{
+	readonly Process process;
+
+	public GameServer(HostSession session, params string[] args)
+	{
+		ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+		info.ArgumentList.Add(HostSession.Built("stubs/GameServer", "GameServer.dll"));
+		info.ArgumentList.Add("--port");
+		info.ArgumentList.Add("0");
+		foreach (string a in args)
+			info.ArgumentList.Add(a);
+		process = Process.Start(info);
+		string first = process.StandardOutput.ReadLine();
+		session.Proxy = "http://127.0.0.1:" + first.Substring(first.LastIndexOf(':') + 1);
+	}
+
+	public void Dispose()
+	{
+		process.Kill();
+		process.WaitForExit();
 		process.Dispose();
 	}
 }

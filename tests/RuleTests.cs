@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Array = UnityScript.Lang.Array;
@@ -145,6 +146,8 @@ public class RuleTests
 			Assert.Equal(upgrades[i], ((UpgradeVO)parser.upgradeList[i]).id);
 		Assert.Equal("1000", parser.GetGoodsVO(DataConstant.GOODS_ONE_THOUSAND).param);
 		Assert.Equal("xrunner1", ((PayVO)parser.payList[0]).id);
+		parser.Parse();
+		Assert.Equal(5, parser.payList.length);
 
 		PlayerData saved = new PlayerData();
 		saved.objectiveIdList.Add("2");
@@ -214,5 +217,40 @@ public class RuleTests
 		Assert.Equal(new Vector2(), CommonFunctions.WorldToScreenPosition(Vector3.zero));
 		UnityEngine.Object.Destroy(near);
 		UnityEngine.Object.Destroy(far);
+	}
+
+	// J17's analytics: nothing in the game calls FlurryMgr, so its calls are made here, as the game would.
+	[Fact]
+	public void FlurryCallsReachTheActivityWithTheirArguments()
+	{
+		GameMgr.instance = new GameMgr();
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+		StringWriter output = new StringWriter();
+		TextWriter console = EngineLoop.Output;
+		EngineLoop.Output = output;
+		try
+		{
+			FlurryMgr.BuyCoins(0.99f, 5000);
+			FlurryMgr.StoreUpgrade(1);
+			FlurryMgr.StoreItem(2);
+			FlurryMgr.TaskComp("3", "Scorer");
+			FlurryMgr.DisRecord("640");
+			FlurryMgr.ScoreRecord("1234");
+			FlurryMgr.FBShare("1234", "640");
+		}
+		finally
+		{
+			EngineLoop.Output = console;
+		}
+		Assert.Equal(new[]
+		{
+			"activity: BuyCoins(0.99, 5000)",
+			"activity: StoreUpgrade(1, 0, Magnet lasts {0} seconds)",
+			"activity: StoreItem(2, Boost {0}m at the start)",
+			"activity: TaskComp(3, Scorer)",
+			"activity: DisRecord(640)",
+			"activity: ScoreRecord(1234)",
+			"activity: FBShare(1234, 640)",
+		}, output.ToString().Split('\n').Where(l => l.StartsWith("activity:")).ToArray());
 	}
 }

@@ -38,6 +38,7 @@ public class DataParser
         objectiveList.Clear();
         upgradeList.Clear();
         goodsList.Clear();
+        payList.Clear();
         TextAsset textAsset = Resources.Load("Config/gamedata") as TextAsset;
         XMLParser xMLParser = new XMLParser();
         if (textAsset != null)

@@ -13,6 +13,7 @@ public class SubmitBtnFunc : MonoBehaviour
 		string nameString = scoreLabel.text;
 		nameString = nameString.Replace( ",", string.Empty ) ;
 		GameProcsCtl.ViewScore();
+		GameUICtl.mCoverView = UIView.OverViewFbLoading;
 	}
 	
 	public UILabel scoreLabel;
