@@ -143,8 +143,8 @@ public class AndroidTests
 			Assert.Contains("activity: ShowMore()", output);
 			List<string[]> s = HostSession.Screens(output);
 			Assert.Equal("Paused", HostSession.Shown(s[0], "Panel - Pause/UILabel-title"));
-			Assert.Contains("AudioSource | clip = bgMusicMenu | loop = True | volume = 0 ", output);
-			Assert.Contains("AudioSource | clip = bgMusicMenu | loop = True | volume = 0.6 ", output);
+			Assert.Contains("AudioSource | clip = bgMusicMenu | loop = True | volume = 0\n", output);
+			Assert.Contains("AudioSource | clip = bgMusicMenu | loop = True | volume = 0.6\n", output);
 			Assert.Equal("Travel", HostSession.Shown(s[1], "MainStartBtn/zi"));
 			Assert.Null(HostSession.Shown(s[1], "Store/UILabel-coin"));
 			Assert.Null(HostSession.Shown(s[2], "Rank/UILabel-highscore"));

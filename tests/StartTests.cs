@@ -18,7 +18,7 @@ public class StartTests
 			Assert.Equal("Travel", HostSession.Shown(screens[1], "Cover/MainStartBtn/zi"));
 			Assert.Equal("Power Up", HostSession.Shown(screens[1], "Cover/MainStoreBtn/zi"));
 			Assert.Equal("pause_music_on", HostSession.Shown(screens[1], "Cover/MainMusicbtn/SoundPng"));
-			Assert.Contains("AudioSource | clip = bgMusicMenu | loop = True | volume = 0.6 ", output);
+			Assert.Contains("AudioSource | clip = bgMusicMenu | loop = True | volume = 0.6\n", output);
 			Assert.DoesNotContain("Exception", output);
 		}
 	}
@@ -32,7 +32,7 @@ public class StartTests
 			string[] cover = HostSession.Screens(first)[0];
 			Assert.Equal("pause_sound_off", HostSession.Shown(cover, "Cover/MainSoundbtn/SoundPng"));
 			Assert.Equal("pause_music_off", HostSession.Shown(cover, "Cover/MainMusicbtn/SoundPng"));
-			Assert.Contains("AudioSource | clip = bgMusicMenu | loop = True | volume = 0 ", first);
+			Assert.Contains("AudioSource | clip = bgMusicMenu | loop = True | volume = 0\n", first);
 
 			string second = host.Run("wait 6", "screen", "send GameUICtl MainTravel", "wait 5", "send GameUICtl GamePause", "wait 1", "screen",
 				"send PauseSoundbtn OnClickSound", "send PauseMusicbtn OnClickMusic", "screen");

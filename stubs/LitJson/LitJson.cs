@@ -21,9 +21,6 @@ namespace LitJson
 
 		internal JsonData(JsonElement element) { this.element = element; }
 
-		public bool IsObject { get { return element.ValueKind == JsonValueKind.Object; } }
-		public bool IsArray { get { return element.ValueKind == JsonValueKind.Array; } }
-
 		public JsonData this[string key]
 		{
 			get
@@ -85,10 +82,6 @@ namespace LitJson
 			{
 				using (JsonDocument doc = JsonDocument.Parse(json))
 					return new JsonData(doc.RootElement.Clone());
-			}
-			catch (JsonException)
-			{
-				throw;
 			}
 			catch (System.Text.Json.JsonException e)
 			{

@@ -24,21 +24,17 @@ public class UISlider : MonoBehaviour
 	public float sliderValue;
 }
 
-// Lays its active children out in a column, cellHeight apart, in the order of their names.
+// Lays its active children out in a column, cellHeight apart.
 public class UIGrid : MonoBehaviour
 {
-	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 
 	public void Reposition()
 	{
-		System.Collections.Generic.List<Transform> children = new System.Collections.Generic.List<Transform>();
+		int i = 0;
 		foreach (Transform child in transform)
 			if (child.gameObject.activeSelf)
-				children.Add(child);
-		children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		for (int i = 0; i < children.Count; i++)
-			children[i].localPosition = new Vector3(0, -i * cellHeight, children[i].localPosition.z);
+				child.localPosition = new Vector3(0, -cellHeight * i++, child.localPosition.z);
 	}
 }
 
@@ -76,6 +72,13 @@ public class UITweener : MonoBehaviour
 	}
 
 	protected virtual void Sample(float t) { }
+
+	protected void SampleColor(Color from, Color to, float t)
+	{
+		UIWidget w = GetComponent<UIWidget>();
+		if (w != null)
+			w.color = Color.Lerp(from, to, t);
+	}
 }
 
 public class TweenColor : UITweener
@@ -83,12 +86,7 @@ public class TweenColor : UITweener
 	public Color from = Color.white;
 	public Color to = Color.white;
 
-	protected override void Sample(float t)
-	{
-		UIWidget w = GetComponent<UIWidget>();
-		if (w != null)
-			w.color = Color.Lerp(from, to, t);
-	}
+	protected override void Sample(float t) { SampleColor(from, to, t); }
 }
 
 public class TweenPosition : UITweener
@@ -113,10 +111,5 @@ public class TweenColor1 : UITweener1
 	public Color from = Color.white;
 	public Color to = Color.white;
 
-	protected override void Sample(float t)
-	{
-		UIWidget w = GetComponent<UIWidget>();
-		if (w != null)
-			w.color = Color.Lerp(from, to, t);
-	}
+	protected override void Sample(float t) { SampleColor(from, to, t); }
 }

@@ -6,7 +6,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		internal readonly string m_className;
 
@@ -28,8 +28,6 @@ namespace UnityEngine
 		}
 
 		internal virtual object Received(string methodName, object[] args) { return null; }
-
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

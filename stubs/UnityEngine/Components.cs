@@ -63,8 +63,6 @@ namespace UnityEngine
 				m_pixels[y * width + x] = c;
 		}
 
-		public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
-
 		public void SetPixels(Color[] colors)
 		{
 			if (colors.Length != m_pixels.Length)
@@ -90,18 +88,7 @@ namespace UnityEngine
 					SetPixel(destX + x, destY + y, Color.black);
 		}
 
-		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
-
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-
-		public bool Resize(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-			m_pixels = new Color[width * height];
-			return true;
-		}
 
 		internal override void OnObjectCloned() { m_pixels = (Color[])m_pixels.Clone(); }
 	}
@@ -127,8 +114,6 @@ namespace UnityEngine
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) { if (propertyName == "_MainTex") mainTextureOffset = offset; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { if (propertyName == "_MainTex") mainTextureScale = scale; }
-		public Vector2 GetTextureOffset(string propertyName) { return mainTextureOffset; }
-		public Vector2 GetTextureScale(string propertyName) { return mainTextureScale; }
 	}
 
 	public class Renderer : Component
@@ -205,7 +190,6 @@ namespace UnityEngine
 		public string name;
 		public WrapMode wrapMode;
 		public float speed = 1f;
-		public float weight = 1f;
 		public float length = 1f;
 
 		bool Looping { get { WrapMode w = wrapMode == WrapMode.Default ? m_owner.wrapMode : wrapMode; return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever; } }
@@ -251,9 +235,7 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { Resolve(); foreach (AnimationState s in m_states.Values) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) { Resolve(); return m_states.ContainsKey(name) && m_states[name].enabled; }
 
-		public bool Play() { return false; }
 		public bool Play(string name)
 		{
 			AnimationState state = this[name];
@@ -291,7 +273,6 @@ namespace UnityEngine
 		}
 
 		public void Stop() { foreach (AnimationState s in m_states.Values) s.m_playing = false; m_queued = null; }
-		public void Stop(string name) { this[name].m_playing = false; }
 		public int GetClipCount() { return m_states.Count; }
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_states.Values).GetEnumerator(); }
 
@@ -317,9 +298,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1f;
-		public float pitch = 1f;
-		public bool mute;
-		public bool playOnAwake = true;
 
 		public bool isPlaying { get { return m_playing && (loop || (object)clip == null || time < clip.length); } }
 
@@ -346,8 +324,6 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
 
 		public static Camera main
@@ -400,7 +376,6 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public int fontSize;
 	}
 
 	// Nothing is drawn.
@@ -417,14 +392,12 @@ namespace UnityEngine
 	{
 		public static Color color = Color.white;
 		public static void DrawRay(Ray r) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
 	public static class RenderSettings
 	{
 		public static bool fog;
 		public static float fogEndDistance = 300f;
-		public static Color fogColor = Color.white;
 	}
 
 	public class TextAsset : Object
@@ -509,12 +482,7 @@ namespace UnityEngine
 							foreach (JsonProperty p in doc.RootElement.EnumerateObject())
 							{
 								JsonElement v = p.Value;
-								if (v.ValueKind == JsonValueKind.String)
-									s_values[p.Name] = v.GetString();
-								else if (v.TryGetInt32(out int i))
-									s_values[p.Name] = i;
-								else
-									s_values[p.Name] = (float)v.GetDouble();
+								s_values[p.Name] = v.ValueKind == JsonValueKind.String ? (object)v.GetString() : v.GetInt32();
 							}
 				}
 				return s_values;
@@ -522,18 +490,14 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()
@@ -557,9 +521,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -578,13 +540,9 @@ namespace UnityEngine
 
 		public static Vector3 acceleration { get { return s_acceleration; } }
 		public static bool GetKeyDown(KeyCode key) { return EngineLoop.s_keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return EngineLoop.s_keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static float GetAxisRaw(string axisName) { return 0f; }
-		public static float GetAxis(string axisName) { return 0f; }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetMouseButtonDown(int button) { return false; }
 	}
 }

@@ -614,8 +614,6 @@ namespace UnityEngine
 
 		public static TextWriter Output = Console.Out;
 		public static bool QuitRequested { get; internal set; }
-		public static string LoadedLevel { get { return s_loadedLevel; } }
-		public static int FrameCount { get { return s_frame; } }
 
 		public static void RegisterLevel(string name, Action build) { s_levels[name] = build; }
 
@@ -704,8 +702,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get { return EngineLoop.FixedStep; } }
 		public static float timeSinceLevelLoad { get { return (float)(EngineLoop.s_time - EngineLoop.s_levelLoadTime); } }
 		public static float realtimeSinceStartup { get { return (float)EngineLoop.s_time; } }
-		public static int frameCount { get { return EngineLoop.s_frame; } }
-		public static float timeScale = 1f;
 	}
 
 	public enum RuntimePlatform
@@ -718,8 +714,6 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate = 60;
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static string loadedLevelName { get { return EngineLoop.LoadedLevel; } }
-		public static bool isEditor { get { return false; } }
 		public static void LoadLevel(string name) { EngineLoop.RequestLevel(name); }
 		public static void Quit() { EngineLoop.QuitRequested = true; }
 	}
@@ -746,7 +740,6 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Write("Warning: " + message); }
 		public static void LogError(object message) { Write("Error: " + message); }
 	}
 }

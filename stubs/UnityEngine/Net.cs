@@ -17,22 +17,19 @@ namespace UnityEngine
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-		public readonly string url;
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		public string text { get { return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url) : this(url, null) { }
 
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			try
 			{
 				if (url.StartsWith("http://") || url.StartsWith("https://"))
@@ -89,7 +86,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public void Dispose() { }
 	}
 }

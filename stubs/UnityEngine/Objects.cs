@@ -17,8 +17,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
 
-		public int GetInstanceID() { return m_instanceId; }
-
 		static bool IsNull(Object o) { return (object)o == null || o.m_destroyed; }
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -35,22 +33,8 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Cloner.Instantiate(original);
-			GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
-			if (go != null)
-			{
-				go.transform.position = position;
-				go.transform.rotation = rotation;
-			}
-			return copy;
-		}
 
 		public static void Destroy(Object obj) { Lifecycle.Destroy(obj); }
-		public static void Destroy(Object obj, float t) { Lifecycle.Destroy(obj); }
-		public static void DestroyImmediate(Object obj) { Lifecycle.Destroy(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
 
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 		internal virtual void OnObjectCloned() { }
@@ -72,11 +56,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
 
 		internal GameObject(string name, bool inScene)
 		{
@@ -219,15 +198,12 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
 		public static GameObject Find(string name)
 		{
@@ -306,7 +282,6 @@ namespace UnityEngine
 		public Animation animation { get { return m_gameObject.animation; } }
 		public Camera camera { get { return m_gameObject.camera; } }
 		public AudioSource audio { get { return m_gameObject.audio; } }
-		public GUITexture guiTexture { get { return m_gameObject.guiTexture; } }
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
@@ -320,7 +295,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-		public bool CompareTag(string t) { return m_gameObject.tag == t; }
 
 		// Engine components deep-copy their own state after Instantiate has copied the fields.
 		internal virtual void OnCloned() { }
@@ -368,18 +342,9 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return Scheduler.IsInvoking(this, null); }
 		public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = Lifecycle.FindMethod(GetType(), methodName, 0);
-			return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
-		public void StopAllCoroutines() { Scheduler.StopCoroutines(this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -395,7 +360,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -427,13 +391,10 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
 		public void Rotate(float xAngle, float yAngle, float zAngle) { m_localRotation = m_localRotation * Quaternion.Euler(xAngle, yAngle, zAngle); }
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles.x, eulerAngles.y, eulerAngles.z); }
 
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 
@@ -467,7 +428,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 
 		public Transform Find(string name)
 		{

@@ -91,9 +91,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1f;
-		public float drag;
 		public bool useGravity = true;
 		public bool isKinematic;
 		public bool freezeRotation;
@@ -101,17 +99,13 @@ namespace UnityEngine
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
 		public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void WakeUp() { }
-		public void Sleep() { }
 	}
 
 	public class Collision
 	{
 		public GameObject gameObject;
 		public Collider collider;
-		public Vector3 relativeVelocity;
 		public Transform transform { get { return collider == null ? null : collider.attachedTransform; } }
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
@@ -246,7 +240,7 @@ namespace UnityEngine
 					if (c.Live && c.attachedRigidbody == body)
 						own.Add(c);
 				foreach (Collider a in own)
-					foreach (Collider b in Lifecycle.s_colliders.ToArray())
+					foreach (Collider b in Lifecycle.s_colliders)
 					{
 						if (!b.Live || own.Contains(b) || b.attachedRigidbody == body)
 							continue;
@@ -324,11 +318,6 @@ namespace UnityEngine
 					hits.Add(new RaycastHit { collider = c, distance = tmin, point = origin + dir * tmin });
 			}
 			return hits.ToArray();
-		}
-
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
-		{
-			return RaycastAll(origin, direction, distance, ~0);
 		}
 	}
 }

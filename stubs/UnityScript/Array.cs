@@ -11,7 +11,6 @@ namespace UnityScript.Lang
 
 		public Array() { items = new List<object>(); }
 		public Array(params object[] items) { this.items = new List<object>(items ?? new object[0]); }
-		public Array(IEnumerable items) { this.items = new List<object>(); foreach (object o in items) this.items.Add(o); }
 
 		public static implicit operator Array(object[] items) { return new Array(items); }
 		public static implicit operator Array(string[] items) { return new Array((object[])items); }
@@ -31,15 +30,11 @@ namespace UnityScript.Lang
 		public object this[int index] { get { return items[index]; } set { items[index] = value; } }
 
 		public int Add(object value) { items.Add(value); return items.Count - 1; }
-		public int Push(object value) { return Add(value); }
-		public object Pop() { object last = items[items.Count - 1]; items.RemoveAt(items.Count - 1); return last; }
 		public object Shift() { if (items.Count == 0) return null; object first = items[0]; items.RemoveAt(0); return first; }
-		public void Unshift(object value) { items.Insert(0, value); }
 		public void RemoveAt(int index) { items.RemoveAt(index); }
 		public void Clear() { items.Clear(); }
 		public Array Concat(Array other) { Array all = new Array(items.ToArray()); all.items.AddRange(other.items); return all; }
 		public void Sort(Comparison<object> comparison) { items.Sort(comparison); }
-		public object[] ToBuiltin(Type type) { return items.ToArray(); }
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 		public override string ToString() { return string.Join(",", items); }
 

@@ -72,7 +72,5 @@ public class XMLNode
 		return list == null ? new UnityScript.Lang.Array() : new UnityScript.Lang.Array(list.ToArray());
 	}
 
-	public XMLNode GetNode(string path) { return Walk(path) as XMLNode; }
-
 	public string GetValue(string path) { return Walk(path) as string; }
 }
