@@ -282,8 +282,9 @@ namespace UnityEngine
 					Destroy(c.gameObject);
 					return;
 				}
+				if (c.m_live && c is Behaviour)
+					Call(c, MessageTable.For(c.GetType()).OnDisable);
 				c.m_destroyed = true;
-				UpdateLive(c);
 				c.m_live = false;
 				c.m_gameObject.m_components.Remove(c);
 				Unregister(c);
