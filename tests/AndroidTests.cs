@@ -8,10 +8,6 @@ public class AndroidTests
 {
 	const string Sdcard = "/sdcard/lorratia/xrunner/";
 
-	static string[] Screen(string output) { return HostSession.Screens(output).Last(); }
-
-	static string Shown(string output, string pathEnd) { return HostSession.Shown(Screen(output), pathEnd); }
-
 	static bool IsJpeg(string file) { byte[] b = File.ReadAllBytes(file); return b.Length > 100 && b[0] == 0xFF && b[1] == 0xD8; }
 
 	// A leaderboard as Facebook's side sends it: 30 friends, this player fifth.
@@ -38,7 +34,7 @@ public class AndroidTests
 			Assert.Equal("0", HostSession.Shown(s[1], "Store/UILabel-coin"));
 			Assert.Equal("12000", HostSession.Shown(s[2], "Store/UILabel-coin"));
 			string next = session.Run("wait 6", "send GameUICtl MainPowerup", "wait 1", "screen");
-			Assert.Equal("12000", Shown(next, "Store/UILabel-coin"));
+			Assert.Equal("12000", HostSession.ShownLast(next, "Store/UILabel-coin"));
 		}
 	}
 
@@ -51,39 +47,39 @@ public class AndroidTests
 			string loading = host.Send("wait 6", "send GameUICtl MainStats", "wait 1", "send Button-ViewFb OnViewScoreClick", "send UIFbCtl SubmitStartLoading");
 			Assert.Contains("activity: shareScore(" + Sdcard + "xrunner.jpg######0)", loading);
 			Assert.True(IsJpeg(Sdcard + "xrunner.jpg"));
-			Assert.Equal("Loading...", Shown(loading, "Submit/loading/UILabel-desc"));
+			Assert.Equal("Loading...", HostSession.ShownLast(loading, "Submit/loading/UILabel-desc"));
 			string board = host.Send(Leaderboard(), "wait 1");
-			Assert.Equal("Friend 24", Shown(board, "ItemFB000000025/UILabel-name"));
-			Assert.Null(Shown(board, "ItemFB000000026/UILabel-name"));
-			Assert.Equal("ME", Shown(board, "MEItem/UILabel-name"));
-			Assert.Equal("5.", Shown(board, "MEItem/UILabel-index"));
-			Assert.Equal("4600", Shown(board, "MEItem/UILabel-score"));
-			Assert.Equal("Show more", Shown(board, "Facebook/ShowMore"));
+			Assert.Equal("Friend 24", HostSession.ShownLast(board, "ItemFB000000025/UILabel-name"));
+			Assert.Null(HostSession.ShownLast(board, "ItemFB000000026/UILabel-name"));
+			Assert.Equal("ME", HostSession.ShownLast(board, "MEItem/UILabel-name"));
+			Assert.Equal("5.", HostSession.ShownLast(board, "MEItem/UILabel-index"));
+			Assert.Equal("4600", HostSession.ShownLast(board, "MEItem/UILabel-score"));
+			Assert.Equal("Show more", HostSession.ShownLast(board, "Facebook/ShowMore"));
 			string more = host.Send("send UIFbCtl AddFbItems", "send UIFbCtl InviteFriends");
-			Assert.Equal("2100", Shown(more, "ItemFB000000030/UILabel-score"));
-			Assert.Null(Shown(more, "Facebook/ShowMore"));
+			Assert.Equal("2100", HostSession.ShownLast(more, "ItemFB000000030/UILabel-score"));
+			Assert.Null(HostSession.ShownLast(more, "Facebook/ShowMore"));
 			Assert.Contains("activity: inviteFriends()", more);
-			Assert.NotNull(Shown(host.Send("key Escape", "wait 1"), "Rank/UILabel-highscore"));
+			Assert.NotNull(HostSession.ShownLast(host.Send("key Escape", "wait 1"), "Rank/UILabel-highscore"));
 
 			string failed = host.Send("send Button-ViewFb OnViewScoreClick", "send UIFbCtl SubmitStartLoading", "send UIFbCtl SubmitFail");
-			Assert.Equal("Share failed", Shown(failed, "Submit/sharefail/UILabel-desc"));
+			Assert.Equal("Share failed", HostSession.ShownLast(failed, "Submit/sharefail/UILabel-desc"));
 			string back = host.Send("wait 1");
-			Assert.Null(Shown(back, "Submit/sharefail/UILabel-desc"));
-			Assert.NotNull(Shown(back, "Rank/UILabel-highscore"));
-			Assert.Equal("Travel", Shown(host.Send("key Escape", "wait 1"), "MainStartBtn/zi"));
+			Assert.Null(HostSession.ShownLast(back, "Submit/sharefail/UILabel-desc"));
+			Assert.NotNull(HostSession.ShownLast(back, "Rank/UILabel-highscore"));
+			Assert.Equal("Travel", HostSession.ShownLast(host.Send("key Escape", "wait 1"), "MainStartBtn/zi"));
 
 			host.Send("send GameUICtl MainTravel");
-			for (int i = 0; i < 120 && Shown(host.Send("wait 1"), "OverBoard/board/UILabel-score") == null; i++) { }
+			host.UntilOver();
 			string message = host.Send("send Button-Share OnSubmitClick", "send UIFbCtl SubmitStartLoading", "send UIFbCtl EndShowLoading Could not connect");
-			Assert.Equal("Could not connect", Shown(message, "Submit/sharefail/UILabel-desc"));
-			Assert.NotNull(Shown(host.Send("wait 1"), "OverBoard/board/UILabel-score"));
+			Assert.Equal("Could not connect", HostSession.ShownLast(message, "Submit/sharefail/UILabel-desc"));
+			Assert.NotNull(HostSession.ShownLast(host.Send("wait 1"), "OverBoard/board/UILabel-score"));
 			string cancelled = host.Send("send Button-Share OnSubmitClick", "send UIFbCtl SubmitStartLoading", "key Escape", "wait 1");
-			Assert.Null(Shown(cancelled, "Submit/loading/UILabel-desc"));
-			Assert.NotNull(Shown(cancelled, "OverBoard/board/UILabel-score"));
+			Assert.Null(HostSession.ShownLast(cancelled, "Submit/loading/UILabel-desc"));
+			Assert.NotNull(HostSession.ShownLast(cancelled, "OverBoard/board/UILabel-score"));
 			string fromOver = host.Send("send Button-Share OnSubmitClick", "send UIFbCtl SubmitStartLoading", Leaderboard(), "wait 1");
-			Assert.Equal("ME", Shown(fromOver, "MEItem/UILabel-name"));
-			Assert.Null(Shown(fromOver, "OverBoard/board/UILabel-score"));
-			Assert.NotNull(Shown(host.Send("send UIFbCtl PanelFacobookEndShow", "wait 1"), "OverBoard/board/UILabel-score"));
+			Assert.Equal("ME", HostSession.ShownLast(fromOver, "MEItem/UILabel-name"));
+			Assert.Null(HostSession.ShownLast(fromOver, "OverBoard/board/UILabel-score"));
+			Assert.NotNull(HostSession.ShownLast(host.Send("send UIFbCtl PanelFacobookEndShow", "wait 1"), "OverBoard/board/UILabel-score"));
 		}
 	}
 
@@ -107,9 +103,9 @@ public class AndroidTests
 				string shop = session.Run("wait 6", "send UIShopCtl PanelShopShow", "send GameUICtl goShopCloseDiscount", "wait 1", "screen",
 					"send ItemD1 OnBuyCoinClick", "send GameMgr BuyCoin xrunner1");
 				Assert.Contains("read old discount pic !", shop);
-				Assert.Equal("20%", Shown(shop, "discount/UILabel-rate"));
-				Assert.Equal("20%", Shown(shop, "ItemD3/UILabel-desc-discount"));
-				Assert.Null(Shown(shop, "DiscountUI/UILabel-discount"));
+				Assert.Equal("20%", HostSession.ShownLast(shop, "discount/UILabel-rate"));
+				Assert.Equal("20%", HostSession.ShownLast(shop, "ItemD3/UILabel-desc-discount"));
+				Assert.Null(HostSession.ShownLast(shop, "DiscountUI/UILabel-discount"));
 				Assert.Contains("activity: buyItem(0, 1)", shop);
 				Assert.Contains("buy coin:xrunner1,add coin:6000", shop);
 			}
@@ -117,12 +113,12 @@ public class AndroidTests
 			{
 				string refused = session.Run("wait 6", "send GameUICtl MainPowerup", "wait 1", "send UIShopCtl PanelShopShow", "wait 1", "screen");
 				Assert.Contains("Error: request error:no sale now", refused);
-				Assert.Null(Shown(refused, "discount/UILabel-rate"));
-				Assert.Equal("$0.99", Shown(refused, "ItemD1/UILabel-price"));
+				Assert.Null(HostSession.ShownLast(refused, "discount/UILabel-rate"));
+				Assert.Equal("$0.99", HostSession.ShownLast(refused, "ItemD1/UILabel-price"));
 			}
 			string absent = session.Run("wait 6", "screen");
 			Assert.Contains("Error: get discount info error:", absent);
-			Assert.Equal("Travel", Shown(absent, "MainStartBtn/zi"));
+			Assert.Equal("Travel", HostSession.ShownLast(absent, "MainStartBtn/zi"));
 		}
 	}
 

@@ -7,21 +7,9 @@ using Xunit;
 // J6, J7, J8, J9, J11, J12, J18: the boards and the rest of the round, through the host.
 public class BoardTests
 {
-	static string[] Screen(string output) { return HostSession.Screens(output).Last(); }
+	static int Meters(string output) { return HostSession.Meters(HostSession.Screens(output).Last()); }
 
-	static string Shown(string output, string pathEnd) { return HostSession.Shown(Screen(output), pathEnd); }
-
-	static int Meters(string output) { return int.Parse(Shown(output, "Ifo1/UILabel-distance").TrimEnd('m')); }
-
-	static int Score(string output) { return int.Parse(Shown(output, "Ifo1/UILabel-score").Replace(",", "")); }
-
-	// Polls until the over board shows.
-	static string UntilOver(LiveHost host)
-	{
-		string output = "";
-		for (int i = 0; i < 120 && Shown(output = host.Send("wait 1"), "OverBoard/board/UILabel-score") == null; i++) { }
-		return output;
-	}
+	static int Score(string output) { return int.Parse(HostSession.ShownLast(output, "Ifo1/UILabel-score").Replace(",", "")); }
 
 	[Fact]
 	public void J6_ObjectivesShowPopUpAreSavedAndRaiseTheMultiplier()
@@ -31,17 +19,17 @@ public class BoardTests
 		{
 			host.Send("wait 6", "send GameUICtl MainTravel", "wait 9", "tilt -0.6", "wait 5", "tilt 0.6", "wait 12");
 			string met = host.Send("wait 4");
-			Assert.Equal("Run 300m in one round", Shown(met, "TaskCompShow/ItemCWhenGameStart0/UILabel-desc"));
+			Assert.Equal("Run 300m in one round", HostSession.ShownLast(met, "TaskCompShow/ItemCWhenGameStart0/UILabel-desc"));
 			Assert.Contains("AudioSource | clip = taskFinish", host.Send("inspect GameSoundMgr"));
 			string pause = host.Send("send GameUICtl GamePause", "wait 1");
-			Assert.Equal("achivs_symbol_comp", Shown(pause, "ItemP1/UISprite-symbol"));
-			Assert.Equal("(0/50)", Shown(pause, "ItemP2/UILabel-taskProcs"));
+			Assert.Equal("achivs_symbol_comp", HostSession.ShownLast(pause, "ItemP1/UISprite-symbol"));
+			Assert.Equal("(0/50)", HostSession.ShownLast(pause, "ItemP2/UILabel-taskProcs"));
 			Assert.Contains("\"objectiveIdList\":[\"1\"],\"newObjectiveIdList\":[\"4\"]", pause);
 
 			string next = host.Send("send GameUICtl GamePauseRestart", "wait 6");
-			Assert.Equal("Collect 2 magnets in a row", Shown(next, "ItemS3/UILabel-desc"));
-			Assert.Equal("achivs_new", Shown(next, "ItemS3/UISprite-iconnew"));
-			Assert.Null(Shown(next, "ItemS1/UISprite-iconnew"));
+			Assert.Equal("Collect 2 magnets in a row", HostSession.ShownLast(next, "ItemS3/UILabel-desc"));
+			Assert.Equal("achivs_new", HostSession.ShownLast(next, "ItemS3/UISprite-iconnew"));
+			Assert.Null(HostSession.ShownLast(next, "ItemS1/UISprite-iconnew"));
 			int meters = Meters(next);
 			Assert.Equal((int)(2 * meters * Rule.GetDistRate(meters)), Score(next));
 		}
@@ -50,14 +38,14 @@ public class BoardTests
 		{
 			host.Send("wait 6", "send GameUICtl MainTravel", "wait 5.5", "send GameTool1 OnGoodsIngameClick", "wait 1");
 			string pause = host.Send("send GameUICtl GamePause", "wait 1");
-			Assert.Equal("Score 5000 points without power-ups", Shown(pause, "ItemP1/UILabel-desc"));
-			Assert.Equal("Failed", Shown(pause, "ItemP1/UILabel-taskProcs"));
+			Assert.Equal("Score 5000 points without power-ups", HostSession.ShownLast(pause, "ItemP1/UILabel-desc"));
+			Assert.Equal("Failed", HostSession.ShownLast(pause, "ItemP1/UILabel-taskProcs"));
 			host.Send("send GameUICtl GameResume", "wait 2");
-			string over = UntilOver(host);
-			Assert.Equal("achivs_cup_comp", Shown(over, "AchivsShow/Button-Achivs-cup"));
-			Assert.Equal("achivscomp_1", Shown(over, "GainAchivs/UILabel"));
-			Assert.Equal("7", Shown(over, "UILabel-multi"));
-			Assert.Equal("8", Shown(host.Send("wait 4"), "UILabel-multi"));
+			string over = host.UntilOver();
+			Assert.Equal("achivs_cup_comp", HostSession.ShownLast(over, "AchivsShow/Button-Achivs-cup"));
+			Assert.Equal("achivscomp_1", HostSession.ShownLast(over, "GainAchivs/UILabel"));
+			Assert.Equal("7", HostSession.ShownLast(over, "UILabel-multi"));
+			Assert.Equal("8", HostSession.ShownLast(host.Send("wait 4"), "UILabel-multi"));
 		}
 	}
 
@@ -69,10 +57,10 @@ public class BoardTests
 		{
 			host.Send("wait 6", "send GameUICtl MainTravel", "wait 1.2");
 			string inCount = host.Send("send GameUICtl GamePause", "wait 2");
-			Assert.Equal("Paused", Shown(inCount, "Panel - Pause/UILabel-title"));
-			Assert.Equal("timecount_3", Shown(host.Send("send GameUICtl GameResume", "send GameUICtl GameResume", "wait 0.2"), "UISprite-count"));
-			Assert.Equal("timecount_2", Shown(host.Send("wait 1"), "UISprite-count"));
-			Assert.Equal("timecount_1", Shown(host.Send("wait 1"), "UISprite-count"));
+			Assert.Equal("Paused", HostSession.ShownLast(inCount, "Panel - Pause/UILabel-title"));
+			Assert.Equal("timecount_3", HostSession.ShownLast(host.Send("send GameUICtl GameResume", "send GameUICtl GameResume", "wait 0.2"), "UISprite-count"));
+			Assert.Equal("timecount_2", HostSession.ShownLast(host.Send("wait 1"), "UISprite-count"));
+			Assert.Equal("timecount_1", HostSession.ShownLast(host.Send("wait 1"), "UISprite-count"));
 			Assert.InRange(Meters(host.Send("wait 2")), 5, 40);
 
 			foreach (string[] pauseResume in new[]
@@ -86,18 +74,18 @@ public class BoardTests
 			{
 				string paused = host.Send(pauseResume[0], "wait 1");
 				int at = Meters(paused);
-				Assert.Equal(pauseResume[0] == "key C" ? null : "Paused", Shown(paused, "Panel - Pause/UILabel-title"));
+				Assert.Equal(pauseResume[0] == "key C" ? null : "Paused", HostSession.ShownLast(paused, "Panel - Pause/UILabel-title"));
 				Assert.Equal(at, Meters(host.Send("wait 2")));
 				string goesOn = host.Send(pauseResume[1], "wait 2");
 				Assert.InRange(Meters(goesOn), at + 5, at + 30);
-				Assert.Null(Shown(goesOn, "Panel - Pause/UILabel-title"));
+				Assert.Null(HostSession.ShownLast(goesOn, "Panel - Pause/UILabel-title"));
 			}
 
 			string restarted = host.Send("send GameUICtl GamePause", "wait 1", "send GameUICtl GamePauseRestart", "wait 2");
 			Assert.Equal(0, Meters(restarted));
 			string menu = host.Send("send GameUICtl GamePause", "wait 1", "send GameUICtl GotoMainMenu", "wait 1");
-			Assert.Equal("Travel", Shown(menu, "MainStartBtn/zi"));
-			Assert.Null(Shown(menu, "Panel - Pause/UILabel-title"));
+			Assert.Equal("Travel", HostSession.ShownLast(menu, "MainStartBtn/zi"));
+			Assert.Null(HostSession.ShownLast(menu, "Panel - Pause/UILabel-title"));
 		}
 	}
 
@@ -108,23 +96,23 @@ public class BoardTests
 		using (LiveHost host = new LiveHost(session, RunTests.Returning()))
 		{
 			host.Send("wait 6", "send GameUICtl MainTravel");
-			string over = UntilOver(host);
+			string over = host.UntilOver();
 			string store = host.Send("send UIStoreCtl PanelStoreShow", "wait 1");
-			Assert.NotNull(Shown(store, "Store/UILabel-coin"));
-			Assert.Null(Shown(store, "OverBoard/board/UILabel-score"));
-			Assert.Equal(Shown(over, "OverBoard/board/UILabel-score"), Shown(host.Send("send UIStoreCtl PanelStoreEndShow", "wait 1"), "OverBoard/board/UILabel-score"));
+			Assert.NotNull(HostSession.ShownLast(store, "Store/UILabel-coin"));
+			Assert.Null(HostSession.ShownLast(store, "OverBoard/board/UILabel-score"));
+			Assert.Equal(HostSession.ShownLast(over, "OverBoard/board/UILabel-score"), HostSession.ShownLast(host.Send("send UIStoreCtl PanelStoreEndShow", "wait 1"), "OverBoard/board/UILabel-score"));
 			string rank = host.Send("send UIRankCtl PanelRankShow", "wait 1");
-			Assert.NotNull(Shown(rank, "Rank/UILabel-highscore"));
-			Assert.Null(Shown(rank, "OverBoard/board/UILabel-score"));
-			Assert.NotNull(Shown(host.Send("send UIRankCtl PanelRankEndShow", "wait 1"), "OverBoard/board/UILabel-score"));
+			Assert.NotNull(HostSession.ShownLast(rank, "Rank/UILabel-highscore"));
+			Assert.Null(HostSession.ShownLast(rank, "OverBoard/board/UILabel-score"));
+			Assert.NotNull(HostSession.ShownLast(host.Send("send UIRankCtl PanelRankEndShow", "wait 1"), "OverBoard/board/UILabel-score"));
 
 			string again = host.Send("send GameUICtl GameOverRestart", "wait 2");
 			Assert.Equal(0, Meters(again));
-			Assert.Null(Shown(again, "OverBoard/board/UILabel-score"));
-			UntilOver(host);
+			Assert.Null(HostSession.ShownLast(again, "OverBoard/board/UILabel-score"));
+			host.UntilOver();
 			string cover = host.Send("send GameUICtl GotoMainMenu", "wait 1");
-			Assert.Equal("Travel", Shown(cover, "MainStartBtn/zi"));
-			Assert.Null(Shown(cover, "OverBoard/board/UILabel-score"));
+			Assert.Equal("Travel", HostSession.ShownLast(cover, "MainStartBtn/zi"));
+			Assert.Null(HostSession.ShownLast(cover, "OverBoard/board/UILabel-score"));
 		}
 	}
 
@@ -165,15 +153,15 @@ public class BoardTests
 		using (LiveHost host = new LiveHost(session, RunTests.Returning(goods: "\"1\":1")))
 		{
 			string start = host.Send("wait 6", "send GameUICtl MainTravel", "wait 5.5");
-			Assert.Equal("gameshop_Gicon_0", Shown(start, "GameTools/GameTool1"));
-			Assert.Null(Shown(start, "GameTools/GameTool2"));
+			Assert.Equal("gameshop_Gicon_0", HostSession.ShownLast(start, "GameTools/GameTool1"));
+			Assert.Null(HostSession.ShownLast(start, "GameTools/GameTool2"));
 			string boosted = host.Send("send GameTool1 OnGoodsIngameClick", "wait 1", "inspect girl", "inspect girl/wing_L");
-			Assert.Null(Shown(boosted, "GameTools/GameTool1"));
+			Assert.Null(HostSession.ShownLast(boosted, "GameTools/GameTool1"));
 			Assert.Contains("| verMoveSpeed = " + (12 + PlayerStateMgr.BOOST_SPEED) + " |", boosted);
 			Assert.Contains("inspect girl/wing_L\n  Transform", boosted);
 			Assert.True(Meters(boosted) - Meters(start) > 40);
 			string store = host.Send("send GameUICtl GamePause", "wait 1", "send GameUICtl GotoMainMenu", "wait 1", "send GameUICtl MainPowerup", "wait 1");
-			Assert.Equal("0", Shown(store, "ItemB1/UILabel-count"));
+			Assert.Equal("0", HostSession.ShownLast(store, "ItemB1/UILabel-count"));
 		}
 	}
 
@@ -212,8 +200,8 @@ public class BoardTests
 			Assert.Contains("TestSameClass start ... ", added);
 			Assert.Contains("create object", added);
 			string pressed = host.Send("send MainStartBtn ShowBtnAnim");
-			Assert.Equal("main_btn_light", Shown(pressed, "MainBtnLights/MainStartBtn-anim"));
-			Assert.Null(Shown(pressed, "MainStartBtn/zi"));
+			Assert.Equal("main_btn_light", HostSession.ShownLast(pressed, "MainBtnLights/MainStartBtn-anim"));
+			Assert.Null(HostSession.ShownLast(pressed, "MainStartBtn/zi"));
 			string later = host.Send("wait 3", "inspect FauxGravityBody", "inspect PNGAnimationScript", "inspect WingUVEffect", "inspect ShowRotateRound",
 				"inspect dy object", "inspect baopo/baozha(Clone)");
 			Assert.Contains("Default-Diffuse (Instance)", later);
@@ -229,8 +217,8 @@ public class BoardTests
 			pos = Autopilot.Positions(round);
 			Assert.Equal(pos["girl"][2] + 20 * pos["girl"][1] / 150, pos["Sky"][2], 0);
 			string shadow = host.Send("send GameUICtl GamePause", "wait 1", "send Button-Resume ShowShadow");
-			Assert.Equal("btn_shadow", Shown(shadow, "Button-Resume/btn-shadow"));
-			Assert.Null(Shown(host.Send("send Button-Resume EndShowShadow"), "Button-Resume/btn-shadow"));
+			Assert.Equal("btn_shadow", HostSession.ShownLast(shadow, "Button-Resume/btn-shadow"));
+			Assert.Null(HostSession.ShownLast(host.Send("send Button-Resume EndShowShadow"), "Button-Resume/btn-shadow"));
 			Assert.DoesNotContain("Exception", added + later + round + shadow);
 		}
 	}

@@ -85,6 +85,12 @@ public sealed class HostSession : IDisposable
 		return null;
 	}
 
+	// What the output's last screen shows at pathEnd.
+	public static string ShownLast(string output, string pathEnd) { return Shown(Screens(output).Last(), pathEnd); }
+
+	// The distance label of a round.
+	public static int Meters(string[] screen) { return int.Parse(Shown(screen, "Ifo1/UILabel-distance").TrimEnd('m')); }
+
 	public static int Lines(string output, string start)
 	{
 		return output.Split('\n').Count(l => l.StartsWith(start));
@@ -128,6 +134,14 @@ public sealed class LiveHost : IDisposable
 				break;
 		}
 		return string.Join("\n", lines);
+	}
+
+	// Runs a second at a time until the over board shows; returns the last answer.
+	public string UntilOver()
+	{
+		string output = "";
+		for (int i = 0; i < 120 && HostSession.ShownLast(output = Send("wait 1"), "OverBoard/board/UILabel-score") == null; i++) { }
+		return output;
 	}
 
 	public void Dispose()

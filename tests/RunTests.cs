@@ -26,15 +26,13 @@ public class RunTests
 		return int.Parse(Regex.Match(output, "inspect " + path + "\\n  Transform .*children = (\\d+)").Groups[1].Value);
 	}
 
-	static int Meters(string[] screen) { return int.Parse(HostSession.Shown(screen, "Ifo1/UILabel-distance").TrimEnd('m')); }
-
 	[Fact]
 	public void J15_GuideUnitsAndHintsComeFirstAndItsEndIsSaved()
 	{
 		using (HostSession host = new HostSession())
 		{
 			string straight = host.Run("wait 6", "send GameUICtl MainTravel", "wait 14", "screen");
-			Assert.InRange(Meters(HostSession.Screens(straight)[0]), 80, 100);
+			Assert.InRange(HostSession.Meters(HostSession.Screens(straight)[0]), 80, 100);
 			Assert.Contains("\"longestRun\":", straight);
 
 			string output = host.Run("wait 6", "send GameUICtl MainTravel", "wait 9", "screen", "tilt -0.6", "wait 5", "screen",
@@ -45,7 +43,7 @@ public class RunTests
 			Assert.Equal("help_right", HostSession.Shown(s[2], "tilt/UISprite-rightdir"));
 			Assert.Equal("help_touch", HostSession.Shown(s[3], "Panel/touch"));
 			Assert.Null(HostSession.Shown(s[3], "tilt/UISprite-rightdir"));
-			Assert.True(Meters(s[4]) > 245);
+			Assert.True(HostSession.Meters(s[4]) > 245);
 			Assert.Null(HostSession.Shown(s[4], "Panel/touch"));
 			Assert.Contains("\"newPlayer\":0", output);
 		}
@@ -62,7 +60,7 @@ public class RunTests
 			Assert.Equal(new[] { "timecount_3", "timecount_2", "timecount_1" }, countdown);
 			string start = host.Send("wait 2", "inspect girl", "inspect UnitCache", "inspect SphereTerrain", "inspect BackgroundCamera/BackgroundPlane");
 			Assert.Equal(12f, Field(start, "verMoveSpeed"));
-			Assert.InRange(Meters(HostSession.Screens(start)[0]), 5, 20);
+			Assert.InRange(HostSession.Meters(HostSession.Screens(start)[0]), 5, 20);
 
 			string steered = host.Send("tilt 0.6", "wait 1", "inspect girl");
 			Assert.Equal(2.3f, Autopilot.Positions(steered)["girl"][0], 2);
@@ -77,7 +75,7 @@ public class RunTests
 
 			string later = host.Send("wait 22", "inspect girl", "inspect UnitCache", "inspect SphereTerrain", "inspect BackgroundCamera/BackgroundPlane");
 			Assert.True(Field(later, "verMoveSpeed") > 12f);
-			int meters = Meters(HostSession.Screens(later)[0]);
+			int meters = HostSession.Meters(HostSession.Screens(later)[0]);
 			Assert.True(meters > 300);
 			Assert.True(Children(later, "SphereTerrain") < meters / 6, "units behind are recycled");
 			Assert.NotEqual(Children(start, "UnitCache"), Children(later, "UnitCache"));
@@ -99,14 +97,14 @@ public class RunTests
 			Assert.Equal(HostSession.Shown(over, "Ifo1/UILabel-score"), HostSession.Shown(over, "OverBoard/board/UILabel-score"));
 			Assert.Equal(HostSession.Shown(over, "Ifo2/UILabel-crystal"), HostSession.Shown(over, "OverBoard/board/UILabel-crystal"));
 			Assert.Equal(HostSession.Shown(over, "Ifo1/UILabel-distance"), HostSession.Shown(over, "OverBoard/board/UILabel-distance"));
-			Assert.True(Meters(over) < 500);
+			Assert.True(HostSession.Meters(over) < 500);
 			Assert.DoesNotContain("ShowInterstitial", middle);
 			int firstScore = int.Parse(HostSession.Shown(over, "Ifo1/UILabel-score").Replace(",", ""));
 			int firstCoins = int.Parse(HostSession.Shown(over, "Ifo2/UILabel-crystal"));
 
 			string edge = host.Run("wait 6", "send GameUICtl MainTravel", "tilt 0.6", "wait 80", "inspect girl", "screen");
 			string[] fell = HostSession.Screens(edge)[0];
-			int far = Meters(fell);
+			int far = HostSession.Meters(fell);
 			Assert.True(far > 500);
 			Assert.NotNull(HostSession.Shown(fell, "OverBoard/board/UILabel-score"));
 			Assert.Contains("activity: ShowInterstitial()", edge);
