@@ -88,7 +88,8 @@ public class AndroidTests
 	{
 		using (HostSession session = new HostSession())
 		{
-			using (new GameServer(session, "--rate", "20"))
+			GameServer server;
+			using (server = new GameServer(session, "--rate", "20"))
 			{
 				string output = session.Run("wait 6", "screen", "inspect DiscountCamera/DiscountPic", "send GameUICtl closeDiscount", "screen");
 				Assert.Contains("\"rate\":20", output);
@@ -100,15 +101,18 @@ public class AndroidTests
 				Assert.Null(HostSession.Shown(s[1], "DiscountUI/UILabel-discount"));
 				Assert.Equal("Travel", HostSession.Shown(s[1], "MainStartBtn/zi"));
 
-				string shop = session.Run("wait 6", "send UIShopCtl PanelShopShow", "send GameUICtl goShopCloseDiscount", "wait 1", "screen",
+				string shop = session.Run("wait 6", "inspect DiscountCamera/DiscountPic", "send UIShopCtl PanelShopShow", "send GameUICtl goShopCloseDiscount", "wait 1", "screen",
 					"send ItemD1 OnBuyCoinClick", "send GameMgr BuyCoin xrunner1");
 				Assert.Contains("read old discount pic !", shop);
+				Assert.DoesNotContain("get discount pic error", shop);
+				Assert.DoesNotContain("mainTexture = None", shop);
 				Assert.Equal("20%", HostSession.ShownLast(shop, "discount/UILabel-rate"));
 				Assert.Equal("20%", HostSession.ShownLast(shop, "ItemD3/UILabel-desc-discount"));
 				Assert.Null(HostSession.ShownLast(shop, "DiscountUI/UILabel-discount"));
 				Assert.Contains("activity: buyItem(0, 1)", shop);
 				Assert.Contains("buy coin:xrunner1,add coin:6000", shop);
 			}
+			Assert.Contains("function=discountSell&deviceid=standin-device-0001", server.Output);
 			using (new GameServer(session, "--refuse"))
 			{
 				string refused = session.Run("wait 6", "send GameUICtl MainPowerup", "wait 1", "send UIShopCtl PanelShopShow", "wait 1", "screen");

@@ -154,9 +154,11 @@ public sealed class LiveHost : IDisposable
 }
 
 // The game server's stand-in on a free loopback port; the session's host reaches it through http_proxy.
+// Once disposed, Output holds the requests it printed.
 public sealed class GameServer : IDisposable
 {
 	readonly Process process;
+	public string Output;
 
 	public GameServer(HostSession session, params string[] args)
 	{
@@ -174,6 +176,7 @@ public sealed class GameServer : IDisposable
 	public void Dispose()
 	{
 		process.Kill();
+		Output = process.StandardOutput.ReadToEnd();
 		process.WaitForExit();
 		process.Dispose();
 	}

@@ -121,6 +121,40 @@ public class RunTests
 		}
 	}
 
+	// Pick-ups taken together, on tracks that bring them close: their triggers are fired as running into them would.
+	[Fact]
+	public void J4_ABigCoinUnderTheMagnetIsNotCountedAsWithoutIt()
+	{
+		using (HostSession session = new HostSession())
+		using (LiveHost host = new LiveHost(session, Returning("\"1\",\"2\",\"3\",\"4\",\"5\",\"6\",\"7\"")))
+		{
+			// Along the edge the second round has a magnet and a big coin ahead at once.
+			host.Send("wait 6", "send GameUICtl MainTravel", "tilt 0.6", "wait 50", "send GameUICtl GameOverRestart", "wait 35.5");
+			string pause = host.Send("send magnet1/magnetKissContent DoTrigger", "send bigCoin1/bigCoinKissContent DoTrigger",
+				"send GameUICtl GamePause", "wait 0.5");
+			Assert.Equal("20", HostSession.ShownLast(pause, "EndScoreShow/num"));
+			Assert.Equal("Collect 200 crystals without the magnet", HostSession.ShownLast(pause, "ItemP1/UILabel-desc"));
+			Assert.Equal("(0/200)", HostSession.ShownLast(pause, "ItemP1/UILabel-taskProcs"));
+		}
+	}
+
+	[Fact]
+	public void J4_AGhostPotAsTheWingsFadeEndsThem()
+	{
+		using (HostSession session = new HostSession())
+		using (LiveHost host = new LiveHost(session, Returning(goods: "\"1\":1")))
+		{
+			// The boost ends with the wings' last seconds; a ghost pot lies ahead when they fade.
+			string fading = host.Send("wait 6", "send GameUICtl MainTravel", "wait 5.5", "send GameTool1 OnGoodsIngameClick", "wait 17",
+				"inspect girl/wing_L", "inspect GameSoundMgr");
+			Assert.DoesNotContain("inspect girl/wing_L\n  Transform", fading);
+			Assert.Contains("clip = stateInvin |", fading);
+			string taken = host.Send("send invisPot1/invisPottKissContent DoTrigger", "inspect GameSoundMgr");
+			Assert.Contains("clip = stateInvis |", taken);
+			Assert.DoesNotContain("clip = stateInvin |", taken);
+		}
+	}
+
 	[Fact]
 	public void J4_PickUpsDoWhatTheyAreFor()
 	{

@@ -372,7 +372,7 @@ public class GameMgr : MonoBehaviour
 		
 		roundInfo.periodCoinNum += add;
 		
-		if( !PlayerStateMgr.Instance().IsPassable() )
+		if( !PlayerStateMgr.Instance().IsAttractive() )
 			roundInfo.coinWithoutMagnetNum += add;
 		
 		uiCtl.GainBigCoin(add);

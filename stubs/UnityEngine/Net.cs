@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.WWW and WWWForm over HTTP with .NET's client (which honours http_proxy),
-// and plain file reads for paths. The request runs to its end when it is made, so what the game sees
-// does not hang on wall time. WWW.texture decodes JPEG with BitMiracle.LibJpeg.NET.
+// and file reads for file:// addresses (a path with no scheme fails, as in the player). The request
+// runs to its end when it is made, so what the game sees does not hang on wall time. WWW.texture
+// decodes JPEG with BitMiracle.LibJpeg.NET.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,11 +42,10 @@ namespace UnityEngine
 					if (!response.IsSuccessStatusCode)
 						error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
+				else if (url.StartsWith("file://"))
+					bytes = File.ReadAllBytes(url.Substring("file://".Length));
 				else
-				{
-					string path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
-					bytes = File.ReadAllBytes(path);
-				}
+					error = "unsupported URL";
 			}
 			catch (Exception e)
 			{

@@ -61,7 +61,7 @@ public class PlayerStateMgr : MonoBehaviour {
 				return;
 			}
 			if(!IsPassable())	this.AddEffect(state);
-			if(IsInvincible())	GameMgr.instance.InvinTimeEnd();
+			if(IsInvincible())	RemoveEffect(PlayerState.Invincible);
 			timeInvis = duration;
 
 			timeInvin = 0;

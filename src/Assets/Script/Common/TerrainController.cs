@@ -202,7 +202,7 @@ public class TerrainController
 		var unitType = (isGrid == true) ? UnitVO.TYPE_GRID : UnitVO.TYPE_ENTITY;
 		var unitQuotiety =  GameMgr.instance.GetBarrierQuotiety (isGrid);
 		var timeQuotiety = GameMgr.instance.GetTimeQuotiety ();
-		var isClosedTunnel = (!isGrid) ? lastStyleCount.Equals (lastStyleVO.count) : false;
+		var isClosedTunnel = (!isGrid) ? lastStyleCount == int.Parse (lastStyleVO.count) : false;
 		var unitVO = parser.GetUnit (unitType, unitQuotiety.ToString (), isClosedTunnel);
 		if (PlayerDataMgr.Instance ().IsNewPlayer ()) {
 			if (guideInfo.state == 1)

@@ -38,7 +38,7 @@ public class DiscountMgr
 			if (discountWWW == null) {
 				WWWForm form = new WWWForm ();
 				form.AddField ("function", "discountSell");
-				form.AddField ("deviceid", uuid != null ? uuid : string.Empty);
+				form.AddField ("deviceid", GetUUID ());
 				Debug.Log ("request discount info: deviceid:" + GetUUID ());
 				discountWWW = new WWW (URL, form);
 			}
@@ -74,7 +74,7 @@ public class DiscountMgr
 				string lastUrl = PlayerPrefs.GetString (DISCOUNT_KEY);
 				if (lastUrl != null && lastUrl != string.Empty && lastUrl == noticeUrl && File.Exists (GetDiscountPicFilePath ())) {
 					Debug.Log ("read old discount pic !");
-					discountPicWWW = new WWW (GetDiscountPicFilePath ());
+					discountPicWWW = new WWW ("file://" + GetDiscountPicFilePath ());
 				}
 				else {
 					discountPicWWW = new WWW (noticeUrl);
