@@ -91,26 +91,26 @@ public class PlayerController : MonoBehaviour
 
     public virtual void Start()
     {
-        Transform val = GameObject.Find(this.leftShoePath).transform;
-        Transform val2 = GameObject.Find(this.rightShoePath).transform;
-        if (val == null || val2 == null)
+        Transform leftShoe = GameObject.Find(this.leftShoePath).transform;
+        Transform rightShoe = GameObject.Find(this.rightShoePath).transform;
+        if (leftShoe == null || rightShoe == null)
             Debug.LogError("shoe not found !");
-        GameObject val3 = (GameObject)UnityEngine.Object.Instantiate(ResMgr.instance.GetSpark());
-        val3.transform.parent = val;
-        val3.transform.localPosition = Vector3.zero;
-        val3.transform.localRotation = Quaternion.AngleAxis(-90f, Vector3.up);
-        val3.SetActive(true);
-        GameObject val4 = (GameObject)UnityEngine.Object.Instantiate(ResMgr.instance.GetSpark());
-        val4.transform.parent = val2;
-        val4.transform.localPosition = Vector3.zero;
-        val4.transform.localRotation = Quaternion.AngleAxis(90f, Vector3.up);
-        val4.SetActive(true);
-        ParticleEmitter[] componentsInChildren = base.transform.GetComponentsInChildren<ParticleEmitter>();
-        this.leftSparkEmitter = componentsInChildren[0];
-        this.rightSparkEmitter = componentsInChildren[1];
+        GameObject leftSpark = (GameObject)UnityEngine.Object.Instantiate(ResMgr.instance.GetSpark());
+        leftSpark.transform.parent = leftShoe;
+        leftSpark.transform.localPosition = Vector3.zero;
+        leftSpark.transform.localRotation = Quaternion.AngleAxis(-90f, Vector3.up);
+        leftSpark.SetActive(true);
+        GameObject rightSpark = (GameObject)UnityEngine.Object.Instantiate(ResMgr.instance.GetSpark());
+        rightSpark.transform.parent = rightShoe;
+        rightSpark.transform.localPosition = Vector3.zero;
+        rightSpark.transform.localRotation = Quaternion.AngleAxis(90f, Vector3.up);
+        rightSpark.SetActive(true);
+        ParticleEmitter[] sparkEmitters = base.transform.GetComponentsInChildren<ParticleEmitter>();
+        this.leftSparkEmitter = sparkEmitters[0];
+        this.rightSparkEmitter = sparkEmitters[1];
         this.magnetEffect = ResMgr.instance.GetMagnetEffect();
-        Transform val5 = GameObject.Find(this.magnetEffectPath).transform;
-        this.magnetEffect.transform.parent = val5;
+        Transform pelvis = GameObject.Find(this.magnetEffectPath).transform;
+        this.magnetEffect.transform.parent = pelvis;
         this.magnetEffect.transform.localPosition = new Vector3(0f, -0.239f, -0.02f);
         this.magnetEffect.transform.localRotation = Quaternion.AngleAxis(-90f, Vector3.right);
         this.speedLine = ResMgr.instance.GetSpeedLine();
@@ -120,19 +120,19 @@ public class PlayerController : MonoBehaviour
         this.recSmallCoinEffect.transform.localPosition = new Vector3(0f, 1f, 0f);
         this.recSmallCoinEffect.transform.localRotation = Quaternion.identity;
         this.shadow = ResMgr.instance.GetShadow();
-        Transform val6 = GameObject.Find(this.shadowPath).transform;
-        this.shadow.transform.parent = val6;
+        Transform shoe = GameObject.Find(this.shadowPath).transform;
+        this.shadow.transform.parent = shoe;
         this.shadow.transform.localPosition = new Vector3(0f, -0.2f, 0f);
         this.shadow.transform.localRotation = Quaternion.identity;
         this.shadow.transform.localScale = new Vector3(1f, 1.5f, 1f);
-        Transform val7 = GameObject.Find(this.leftWingPath).transform;
-        val7.gameObject.AddComponent(typeof(WingUVEffect));
-        Transform val8 = GameObject.Find(this.rightWingPath).transform;
-        val8.gameObject.AddComponent(typeof(WingUVEffect));
-        Transform val9 = GameObject.Find(this.leftWingPath1).transform;
-        val9.gameObject.AddComponent(typeof(WingUVEffect));
-        Transform val10 = GameObject.Find(this.rightWingPath1).transform;
-        val10.gameObject.AddComponent(typeof(WingUVEffect));
+        Transform leftWing = GameObject.Find(this.leftWingPath).transform;
+        leftWing.gameObject.AddComponent(typeof(WingUVEffect));
+        Transform rightWing = GameObject.Find(this.rightWingPath).transform;
+        rightWing.gameObject.AddComponent(typeof(WingUVEffect));
+        Transform leftWing1 = GameObject.Find(this.leftWingPath1).transform;
+        leftWing1.gameObject.AddComponent(typeof(WingUVEffect));
+        Transform rightWing1 = GameObject.Find(this.rightWingPath1).transform;
+        rightWing1.gameObject.AddComponent(typeof(WingUVEffect));
         this.Reset();
     }
 
@@ -147,74 +147,73 @@ public class PlayerController : MonoBehaviour
 
     public virtual void Update()
     {
-        PlayerController _this = this;
         if (GameMgr.instance.gameState != GameState.Running || this._isDead)
             return;
-        float num = ((!PlayerStateMgr.Instance().IsInvincible()) ? GameMgr.instance.GetBarrierSpeed() : PlayerStateMgr.Instance().GetInvincibleSpeedAdd());
-        this.verMoveSpeed = this.maxMoveSpeed + num;
+        float speedAdd = ((!PlayerStateMgr.Instance().IsInvincible()) ? GameMgr.instance.GetBarrierSpeed() : PlayerStateMgr.Instance().GetInvincibleSpeedAdd());
+        this.verMoveSpeed = this.maxMoveSpeed + speedAdd;
         if (GameMgr.instance.isTest && GameMgr.instance.testPlayerSpeed != -1)
             this.verMoveSpeed = GameMgr.instance.testPlayerSpeed;
         Vector3 position = playerTransform.position;
-        Vector3 normalized = new Vector3(0f, position.y, position.z).normalized;
+        Vector3 up = new Vector3(0f, position.y, position.z).normalized;
         this.UpdateLandState();
         this.ApplyJumping();
-        Vector3 zero = Vector3.zero;
-        Vector3 vector = default(Vector3);
-        float num2 = default(float);
+        Vector3 move = Vector3.zero;
+        Vector3 sideMove = Vector3.zero;
+        float sideRunSpeed = 0f;
         if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsWebPlayer || Application.platform == RuntimePlatform.OSXEditor)
         {
-            vector = Input.GetAxisRaw("Horizontal") * this.horMoveSpeed * this.playerTransform.right.normalized;
-            num2 = 0.05f;
+            sideMove = Input.GetAxisRaw("Horizontal") * this.horMoveSpeed * this.playerTransform.right.normalized;
+            sideRunSpeed = 0.05f;
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
         {
-            float num3 = -Input.acceleration.x;
-            if (num3 < -0.6f)
-                num3 = -0.6f;
-            else if (num3 > 0.6f)
-                num3 = 0.6f;
-            float num4 = num3 * 3.3333f;
-            vector = -num4 * this.horMoveSpeed * this.playerTransform.right.normalized;
-            num2 = 0.4f * this.horMoveSpeed;
+            float tilt = -Input.acceleration.x;
+            if (tilt < -0.6f)
+                tilt = -0.6f;
+            else if (tilt > 0.6f)
+                tilt = 0.6f;
+            float sideRate = tilt * 3.3333f;
+            sideMove = -sideRate * this.horMoveSpeed * this.playerTransform.right.normalized;
+            sideRunSpeed = 0.4f * this.horMoveSpeed;
         }
-        if (this.playerTransform.position.x >= this.maxWidth && vector.x > 0f)
+        if (this.playerTransform.position.x >= this.maxWidth && sideMove.x > 0f)
         {
-            vector = new Vector3(this.maxWidth - this.playerTransform.position.x, 0f, 0f);
+            sideMove = new Vector3(this.maxWidth - this.playerTransform.position.x, 0f, 0f);
         }
-        else if (this.playerTransform.position.x <= -this.maxWidth && vector.x < 0f)
+        else if (this.playerTransform.position.x <= -this.maxWidth && sideMove.x < 0f)
         {
-            vector = new Vector3(-this.maxWidth - this.playerTransform.position.x, 0f, 0f);
+            sideMove = new Vector3(-this.maxWidth - this.playerTransform.position.x, 0f, 0f);
         }
-        Vector3 vector2 = this.verMoveSpeed * this.playerTransform.forward.normalized;
-        zero += vector + vector2;
-        Vector3 vector3 = this.playerTransform.position + zero * Time.deltaTime;
-        if (vector3.magnitude > TerrainController.JUMP_RADIUS)
+        Vector3 forwardMove = this.verMoveSpeed * this.playerTransform.forward.normalized;
+        move += sideMove + forwardMove;
+        Vector3 nextPosition = this.playerTransform.position + move * Time.deltaTime;
+        if (nextPosition.magnitude > TerrainController.JUMP_RADIUS)
         {
-            float num5 = TerrainController.JUMP_RADIUS / vector3.magnitude;
-            vector3.y *= num5;
-            vector3.z *= num5;
-            this.playerTransform.position = vector3;
+            float scale = TerrainController.JUMP_RADIUS / nextPosition.magnitude;
+            nextPosition.y *= scale;
+            nextPosition.z *= scale;
+            this.playerTransform.position = nextPosition;
         }
         else
         {
-            this.playerTransform.position = vector3;
+            this.playerTransform.position = nextPosition;
         }
         if (this._isGrounded && !this.isJumping && !PlayerStateMgr.Instance().IsInvincibleInMain() && GameMgr.instance.gameState == GameState.Running)
         {
             AnimationState animationState = null;
-            if (zero.x > num2)
+            if (move.x > sideRunSpeed)
             {
                 if (this.isLastRunStraightState)
-                    _this.OpenSparkForSeconds(0.35f);
+                    this.OpenSparkForSeconds(0.35f);
                 this.animation[this.ANI_RUN_RIGHT].wrapMode = WrapMode.ClampForever;
                 this.PlayAni(this.ANI_RUN_RIGHT);
                 this.isLastRunStraightState = false;
                 animationState = this.animation[this.ANI_RUN_RIGHT];
             }
-            else if (zero.x < -num2)
+            else if (move.x < -sideRunSpeed)
             {
                 if (this.isLastRunStraightState)
-                    _this.OpenSparkForSeconds(0.35f);
+                    this.OpenSparkForSeconds(0.35f);
                 this.animation[this.ANI_RUN_LEFT].wrapMode = WrapMode.ClampForever;
                 this.PlayAni(this.ANI_RUN_LEFT);
                 this.isLastRunStraightState = false;
@@ -225,9 +224,9 @@ public class PlayerController : MonoBehaviour
                 this.PlayAni(this.ANI_RUN);
                 this.isLastRunStraightState = true;
                 if (!this.IsInvoking("CloseSparkState"))
-                    _this.ChangeSparkState(false);
+                    this.ChangeSparkState(false);
             }
-            if (!PlayerStateMgr.Instance().IsInvincible() && !PlayerStateMgr.Instance().IsInvincible())
+            if (!PlayerStateMgr.Instance().IsInvincible())
             {
                 if (animationState == this.lastAniState)
                 {
@@ -246,15 +245,14 @@ public class PlayerController : MonoBehaviour
         }
         position = this.playerTransform.position;
         this.playerTransform.forward = new Vector3(0f, -position.z, position.y);
-        this.playerTransform.up = normalized;
-        if (_this.IsCoinEffectActive() && Time.time - this.lastSmallCoinTime > this.SMALL_COIN_PERIOD_TIME)
-            _this.ChangeSmallCoinEffect(false);
+        this.playerTransform.up = up;
+        if (this.IsCoinEffectActive() && Time.time - this.lastSmallCoinTime > this.SMALL_COIN_PERIOD_TIME)
+            this.ChangeSmallCoinEffect(false);
         this.runDist += Time.deltaTime * this.verMoveSpeed;
     }
 
     public virtual void FixedUpdate()
     {
-        PlayerController _this = this;
         if ((GameMgr.instance != null && GameMgr.instance.gameState != GameState.Running) && !this._isDead)
             return;
         if (Vector3.Distance(Vector3.zero, this.playerTransform.position) <= TerrainController.RADIUS / 2f)
@@ -263,18 +261,18 @@ public class PlayerController : MonoBehaviour
         }
         else
         {
-            Vector3 normalized = this.fauxGravityPosition - this.playerTransform.position;
-            normalized.x = 0;
-            normalized.Normalize();
+            Vector3 down = this.fauxGravityPosition - this.playerTransform.position;
+            down.x = 0;
+            down.Normalize();
             if (PlayerStateMgr.Instance() == null)
                 return;
-            float num = ((!PlayerStateMgr.Instance().GetIsBoost()) ? this.fauxGravity : (this.fauxGravity * 10f));
-            Vector3 vector = normalized * num * base.rigidbody.mass;
-            base.rigidbody.AddForce(vector);
+            float gravity = ((!PlayerStateMgr.Instance().GetIsBoost()) ? this.fauxGravity : (this.fauxGravity * 10f));
+            Vector3 force = down * gravity * base.rigidbody.mass;
+            base.rigidbody.AddForce(force);
             Vector3 velocity = base.rigidbody.velocity;
             velocity.x = 0f;
             base.rigidbody.velocity = velocity;
-            _this.UpdatePlayerCollider();
+            this.UpdatePlayerCollider();
         }
     }
 
@@ -304,13 +302,12 @@ public class PlayerController : MonoBehaviour
 
     public virtual void Die(bool isBarrier)
     {
-        PlayerController _this = this;
-        string text = ((!isBarrier) ? this.ANI_FALL : this.ANI_DIE_BARRIER);
-        this.animation[text].wrapMode = WrapMode.ClampForever;
-        this.PlayAni(text);
-        _this.ChangeSparkState(false);
+        string aniName = ((!isBarrier) ? this.ANI_FALL : this.ANI_DIE_BARRIER);
+        this.animation[aniName].wrapMode = WrapMode.ClampForever;
+        this.PlayAni(aniName);
+        this.ChangeSparkState(false);
         this.ChangeMagnetState(false);
-        _this.ChangeSmallCoinEffect(false);
+        this.ChangeSmallCoinEffect(false);
         this.shadow.SetActiveRecursively(false);
         this._isDead = true;
     }
@@ -324,12 +321,11 @@ public class PlayerController : MonoBehaviour
 
     public virtual void LandOn(GameObject gameObject)
     {
-        PlayerController _this = this;
         if (Time.time - this.lastJumpTime < this.minInAirTime)
             return;
         this.landOnMap.Clear();
         if (this.curJumpCount > 0)
-            _this.OpenSparkForSeconds(0.35f);
+            this.OpenSparkForSeconds(0.35f);
         this.landOnMap[gameObject] = "1";
         this.curJumpCount = 0;
     }
@@ -359,7 +355,6 @@ public class PlayerController : MonoBehaviour
 
     public virtual void ApplyJumping()
     {
-        PlayerController _this = this;
         if (this.lastJumpTime + this.jumpRepeatTime > Time.time || this.curJumpCount >= this.jumpMaxCount)
             return;
         if (GameMgr.instance.openSpaceJump && Input.GetKeyDown(KeyCode.Space))
@@ -373,7 +368,7 @@ public class PlayerController : MonoBehaviour
                 this.jumpIndex = (int)(UnityEngine.Random.value * 100f % 4f + 1f);
                 this.PlayJump(this.jumpIndex);
             }
-            _this.ChangeShadowWhenJump();
+            this.ChangeShadowWhenJump();
             if (!PlayerStateMgr.Instance().IsInvincible())
             {
                 GameSoundMgr.instance.PlayPlayerJump();
@@ -391,15 +386,15 @@ public class PlayerController : MonoBehaviour
     public virtual bool IsUp()
     {
         bool result = true;
-        float num = Vector3.Dot(base.rigidbody.velocity, this.playerTransform.up);
-        if (num < -0.9f)
+        float upSpeed = Vector3.Dot(base.rigidbody.velocity, this.playerTransform.up);
+        if (upSpeed < -0.9f)
             result = false;
         return result;
     }
 
     public virtual void PlayAni(string tag)
     {
-        if ((bool)base.animation)
+        if (base.animation)
         {
             this.lastAnimName = tag;
             base.animation.CrossFade(tag, 0.2f);
@@ -408,15 +403,15 @@ public class PlayerController : MonoBehaviour
 
     public virtual void PlayAniQueue(string tag, QueueMode mode)
     {
-        if ((bool)base.animation)
+        if (base.animation)
             base.animation.PlayQueued(tag, mode);
     }
 
     public virtual void PlayJump(int jumpIndex)
     {
-        string text = this.ANI_JUMPX.Replace("x", jumpIndex.ToString());
-        this.animation[text].wrapMode = WrapMode.ClampForever;
-        this.PlayAni(text);
+        string aniName = this.ANI_JUMPX.Replace("x", jumpIndex.ToString());
+        this.animation[aniName].wrapMode = WrapMode.ClampForever;
+        this.PlayAni(aniName);
     }
 
     public virtual void PlayUndeadStart()
@@ -441,18 +436,17 @@ public class PlayerController : MonoBehaviour
 
     public virtual void ChangeWingState(bool visible)
     {
-        GameObject gameObject = base.gameObject.transform.Find("wing_L").gameObject;
-        GameObject gameObject2 = base.gameObject.transform.Find("wing_R").gameObject;
-        gameObject.SetActiveRecursively(visible);
-        gameObject2.SetActiveRecursively(visible);
+        GameObject leftWing = base.gameObject.transform.Find("wing_L").gameObject;
+        GameObject rightWing = base.gameObject.transform.Find("wing_R").gameObject;
+        leftWing.SetActiveRecursively(visible);
+        rightWing.SetActiveRecursively(visible);
         this.wingState = visible;
     }
 
     public virtual void ChangeSpeedLineState(bool state)
     {
-        bool flag = true;
         this.speedLine.SetActiveRecursively(state);
-        if (state == flag && this.speedLine.animation != null)
+        if (state && this.speedLine.animation != null)
         {
             this.speedLine.animation["all"].wrapMode = WrapMode.Loop;
             this.speedLine.animation.Play("all");
@@ -461,14 +455,12 @@ public class PlayerController : MonoBehaviour
 
     public virtual void RecSmallCoin()
     {
-        PlayerController _this = this;
         this.lastSmallCoinTime = Time.time;
-        _this.ChangeSmallCoinEffect(true);
+        this.ChangeSmallCoinEffect(true);
     }
 
     public virtual void Reset()
     {
-        PlayerController _this = this;
         this.playerTransform.position = new Vector3(0f, TerrainController.RADIUS + 0.1f, 0f);
         this.playerTransform.up = this.playerTransform.position;
         base.rigidbody.velocity = Vector3.zero;
@@ -479,26 +471,25 @@ public class PlayerController : MonoBehaviour
         this.curJumpCount = 0;
         this.verMoveSpeed = this.maxMoveSpeed;
         this.landOnMap.Clear();
-        CameraController component = GetComponent<CameraController>();
-        component.Reset();
+        CameraController cameraController = GetComponent<CameraController>();
+        cameraController.Reset();
         this.PlayAni(this.ANI_RUN_WAIT);
         this.ChangeWingState(false);
         this.ChangeMagnetState(false);
         this.ChangeSpeedLineState(false);
-        _this.ChangeSparkState(false);
-        _this.ChangeSmallCoinEffect(false);
+        this.ChangeSparkState(false);
+        this.ChangeSmallCoinEffect(false);
         this.shadow.SetActiveRecursively(true);
         this.magnetEffect.SetActiveRecursively(false);
         this.isLastRunStraightState = true;
         this.runDist = 0f;
         this.hasClick = false;
-        _this.UpdatePlayerCollider();
+        this.UpdatePlayerCollider();
     }
 
     public virtual void CloseSparkState()
     {
-        PlayerController _this = this;
-        _this.ChangeSparkState(false);
+        this.ChangeSparkState(false);
     }
 
     public virtual void ChangeMagnetState(bool state)
@@ -523,7 +514,6 @@ public class PlayerController : MonoBehaviour
 
     private void ChangeShadowWhenJump()
     {
-        PlayerController _this = this;
         Hashtable vars = new Hash
             {
                 {"x", 0.5f},
@@ -533,7 +523,7 @@ public class PlayerController : MonoBehaviour
                 {"oncomplete", "ShadowIncrease"},
                 {"oncompletetarget", this.gameObject}
             };
-        _this.ShadowDecrease(vars);
+        this.ShadowDecrease(vars);
     }
 
     private void ShadowDecrease(Hashtable vars)
@@ -553,8 +543,7 @@ public class PlayerController : MonoBehaviour
 
     private void OpenSparkForSeconds(float seconds)
     {
-        PlayerController _this = this;
-        _this.ChangeSparkState(true);
+        this.ChangeSparkState(true);
         this.Invoke("CloseSparkState", seconds);
     }
 
@@ -567,13 +556,13 @@ public class PlayerController : MonoBehaviour
 
     private void UpdatePlayerCollider()
     {
-        float num = PlayerStateMgr.BOOST_SPEED + this.maxMoveSpeed;
-        float num2 = Mathf.Max(1f, this.verMoveSpeed / num * 3.5f);
+        float maxSpeed = PlayerStateMgr.BOOST_SPEED + this.maxMoveSpeed;
+        float length = Mathf.Max(1f, this.verMoveSpeed / maxSpeed * 3.5f);
         Vector3 size = this.playerCollider.size;
-        size.z = num2;
+        size.z = length;
         this.playerCollider.size = size;
         Vector3 center = this.playerCollider.center;
-        center.z = num2 / 2f;
+        center.z = length / 2f;
         this.playerCollider.center = center;
     }
 
