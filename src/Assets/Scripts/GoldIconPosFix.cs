@@ -24,13 +24,11 @@ public class GoldIconPosFix : MonoBehaviour
     public virtual void FixPos()
     {
         startCalcPos = AndroidIosCtl.GetStoreCrystalIconFixStartPos();
-        int num = int.Parse(UIPrice.text);
-        float num2 = startCalcPos - mCalcNumWidth.GetNumWidth(num, AndroidIosCtl.GetStorePriceSize()) - 18;
+        int price = int.Parse(UIPrice.text);
+        float x = startCalcPos - mCalcNumWidth.GetNumWidth(price, AndroidIosCtl.GetStorePriceSize()) - 18;
         Vector3 localPosition = trans.localPosition;
-        float num3;
-        localPosition.x = num3 = num2;
-        Vector3 vector;
-        trans.localPosition = vector = localPosition;
+        localPosition.x = x;
+        trans.localPosition = localPosition;
     }
     
     public virtual void Main()

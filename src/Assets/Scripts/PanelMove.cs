@@ -65,21 +65,15 @@ public class PanelMove : MonoBehaviour
             }
             if (mDirection == Direction.DirX)
             {
-                float num = mStartPosTemp;
                 Vector3 localPosition = myTrasnform.localPosition;
-                float num2;
-                localPosition.x = num2 = num;
-                Vector3 vector;
-                myTrasnform.localPosition = vector = localPosition;
+                localPosition.x = mStartPosTemp;
+                myTrasnform.localPosition = localPosition;
             }
             else
             {
-                float num3 = mStartPosTemp;
-                Vector3 localPosition2 = myTrasnform.localPosition;
-                float num4;
-                localPosition2.y = num4 = num3;
-                Vector3 vector2;
-                myTrasnform.localPosition = vector2 = localPosition2;
+                Vector3 localPosition = myTrasnform.localPosition;
+                localPosition.y = mStartPosTemp;
+                myTrasnform.localPosition = localPosition;
             }
         }
     }
@@ -122,21 +116,15 @@ public virtual void MoveForward(float delay)
         mEndPosTemp = mEndPos;
         if (mDirection == Direction.DirX)
         {
-            float num = mStartPos;
             Vector3 localPosition = myTrasnform.localPosition;
-            float num2;
-            localPosition.x = num2 = num;
-            Vector3 vector;
-            myTrasnform.localPosition = vector = localPosition;
+            localPosition.x = mStartPos;
+            myTrasnform.localPosition = localPosition;
         }
         else
         {
-            float num3 = mStartPos;
-            Vector3 localPosition2 = myTrasnform.localPosition;
-            float num4;
-            localPosition2.y = num4 = num3;
-            Vector3 vector2;
-            myTrasnform.localPosition = vector2 = localPosition2;
+            Vector3 localPosition = myTrasnform.localPosition;
+            localPosition.y = mStartPos;
+            myTrasnform.localPosition = localPosition;
         }
         if (mSpeedType == SpeedType.ConstantTime)
         {
@@ -186,21 +174,15 @@ public virtual void MoveForward(float delay)
     {
         if (mDirection == Direction.DirX)
         {
-            float num = mStartPos;
             Vector3 localPosition = myTrasnform.localPosition;
-            float num2;
-            localPosition.x = num2 = num;
-            Vector3 vector;
-            myTrasnform.localPosition = vector = localPosition;
+            localPosition.x = mStartPos;
+            myTrasnform.localPosition = localPosition;
         }
         else
         {
-            float num3 = mStartPos;
-            Vector3 localPosition2 = myTrasnform.localPosition;
-            float num4;
-            localPosition2.y = num4 = num3;
-            Vector3 vector2;
-            myTrasnform.localPosition = vector2 = localPosition2;
+            Vector3 localPosition = myTrasnform.localPosition;
+            localPosition.y = mStartPos;
+            myTrasnform.localPosition = localPosition;
         }
     }
     
@@ -208,21 +190,15 @@ public virtual void MoveForward(float delay)
     {
         if (mDirection == Direction.DirX)
         {
-            float num = mEndPos;
             Vector3 localPosition = myTrasnform.localPosition;
-            float num2;
-            localPosition.x = num2 = num;
-            Vector3 vector;
-            myTrasnform.localPosition = vector = localPosition;
+            localPosition.x = mEndPos;
+            myTrasnform.localPosition = localPosition;
         }
         else
         {
-            float num3 = mEndPos;
-            Vector3 localPosition2 = myTrasnform.localPosition;
-            float num4;
-            localPosition2.y = num4 = num3;
-            Vector3 vector2;
-            myTrasnform.localPosition = vector2 = localPosition2;
+            Vector3 localPosition = myTrasnform.localPosition;
+            localPosition.y = mEndPos;
+            myTrasnform.localPosition = localPosition;
         }
     }
     

@@ -24,50 +24,31 @@ public class ShowRotateRound : MonoBehaviour
     
     public virtual void Update()
     {
-        float num = GamePlayCtl.GAME_LAST_SPAN_TIME * mSpeed;
-        num = ((mRotateDir != RotateDir.forward) ? (- num) : num);
-        RotateAxis rotateAxis = mRotateAxis;
-        if (rotateAxis == RotateAxis.X)
+        float angle = GamePlayCtl.GAME_LAST_SPAN_TIME * mSpeed;
+        angle = ((mRotateDir != RotateDir.forward) ? (- angle) : angle);
+        if (mRotateAxis == RotateAxis.X)
         {
-            float num2 = trans.localRotation.eulerAngles.x + num;
             Quaternion localRotation = trans.localRotation;
             Vector3 eulerAngles = localRotation.eulerAngles;
-            float num3;
-            eulerAngles.x = num3 = num2;
-            Vector3 vector;
-            localRotation.eulerAngles = vector = eulerAngles;
-            Quaternion quaternion;
-            trans.localRotation = quaternion = localRotation;
+            eulerAngles.x += angle;
+            localRotation.eulerAngles = eulerAngles;
+            trans.localRotation = localRotation;
         }
-        else
+        else if (mRotateAxis == RotateAxis.Y)
         {
-            if (rotateAxis == RotateAxis.Y)
-            {
-                float num4 = trans.localRotation.eulerAngles.y + num;
-                Quaternion localRotation2 = trans.localRotation;
-                Vector3 eulerAngles2 = localRotation2.eulerAngles;
-                float num5;
-                eulerAngles2.y = num5 = num4;
-                Vector3 vector2;
-                localRotation2.eulerAngles = vector2 = eulerAngles2;
-                Quaternion quaternion2;
-                trans.localRotation = quaternion2 = localRotation2;
-            }
-            else
-            {
-                if (rotateAxis == RotateAxis.Z)
-                {
-                    float num6 = trans.localRotation.eulerAngles.z + num;
-                    Quaternion localRotation3 = trans.localRotation;
-                    Vector3 eulerAngles3 = localRotation3.eulerAngles;
-                    float num7;
-                    eulerAngles3.z = num7 = num6;
-                    Vector3 vector3;
-                    localRotation3.eulerAngles = vector3 = eulerAngles3;
-                    Quaternion quaternion3;
-                    trans.localRotation = quaternion3 = localRotation3;
-                }
-            }
+            Quaternion localRotation = trans.localRotation;
+            Vector3 eulerAngles = localRotation.eulerAngles;
+            eulerAngles.y += angle;
+            localRotation.eulerAngles = eulerAngles;
+            trans.localRotation = localRotation;
+        }
+        else if (mRotateAxis == RotateAxis.Z)
+        {
+            Quaternion localRotation = trans.localRotation;
+            Vector3 eulerAngles = localRotation.eulerAngles;
+            eulerAngles.z += angle;
+            localRotation.eulerAngles = eulerAngles;
+            trans.localRotation = localRotation;
         }
     }
     

@@ -24,13 +24,11 @@ public class shopcoinsIconPosFix : MonoBehaviour
     public virtual void FixPos()
     {
         startCalcPos = AndroidIosCtl.GetShopCoinStrFixStartPos();
-        int num = int.Parse(UIPrice.text);
-        float num2 = startCalcPos + 5 + mCalcNumWidth.GetNumWidth(num, AndroidIosCtl.GetShopCoinSize());
+        int price = int.Parse(UIPrice.text);
+        float x = startCalcPos + 5 + mCalcNumWidth.GetNumWidth(price, AndroidIosCtl.GetShopCoinSize());
         Vector3 localPosition = trans.localPosition;
-        float num3;
-        localPosition.x = num3 = num2;
-        Vector3 vector;
-        trans.localPosition = vector = localPosition;
+        localPosition.x = x;
+        trans.localPosition = localPosition;
     }
     
     public virtual void Main()
