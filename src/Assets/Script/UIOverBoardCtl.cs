@@ -70,8 +70,8 @@ public class UIOverBoardCtl : MonoBehaviour {
 	}
 	
 	private void InitCupShow(){
-		if((TweenPosition)BoardTransform.FindChild("GainAchivs").GetComponent(typeof(TweenPosition)) != null) 
-			Destroy((TweenPosition)BoardTransform.FindChild("GainAchivs").GetComponent(typeof(TweenPosition)));
+		if(BoardTransform.FindChild("GainAchivs").GetComponent(typeof(TweenPosition)) != null) 
+			Destroy(BoardTransform.FindChild("GainAchivs").GetComponent(typeof(TweenPosition)));
     }
     
 	public void ResetPos(){

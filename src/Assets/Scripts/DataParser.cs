@@ -18,10 +18,10 @@ public class DataParser
     
     public DataParser()
     {
-        objectiveList = new Array((object[]) new object[0]);
-        upgradeList = new Array((object[]) new object[0]);
-        goodsList = new Array((object[]) new object[0]);
-        payList = new Array((object[]) new object[0]);
+        objectiveList = new Array();
+        upgradeList = new Array();
+        goodsList = new Array();
+        payList = new Array();
     }
     
     public static DataParser Instance()

@@ -30,7 +30,7 @@ public class GameRoundInfo
     public GameRoundInfo()
     {
         scoreMulti = 1;
-        objectiveList = new Array((object[]) new object[0]);
+        objectiveList = new Array();
         coinNum = 0;
         periodCoinNum = 0;
         coinWithoutMagnetNum = 0;
@@ -38,7 +38,7 @@ public class GameRoundInfo
         invinNum = 0;
         invisNum = 0;
         magnetNum = 0;
-        goodsList = new Array((object[]) new object[0]);
+        goodsList = new Array();
         maxInvinSeqNum = 0;
         maxInvisSeqNum = 0;
         maxMagnetSeqNum = 0;

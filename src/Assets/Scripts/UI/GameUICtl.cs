@@ -40,7 +40,7 @@ public class GameUICtl : MonoBehaviour
 		PanelMainStoreBtn.ResetEndPos();
 		PanelMainRankBtn.ResetEndPos();
 		PanelMainMoreBtn.ResetEndPos();
-		PanelMainStartBtn.MoveBack((float)0);
+		PanelMainStartBtn.MoveBack(0);
 		PanelMainStoreBtn.MoveBack(0.1f);
 		PanelMainRankBtn.MoveBack(0.2f);
 		PanelMainMoreBtn.MoveBack(0.3f);
@@ -112,8 +112,8 @@ public class GameUICtl : MonoBehaviour
 		mGameMng.Pause();
 		InitShowPauseBoard();
 		InitTaskShowOnPauseBoard();
-		UIBgBtnPause.MoveForward((float)0);
-		UIBgPause.MoveForward((float)0);
+		UIBgBtnPause.MoveForward(0);
+		UIBgPause.MoveForward(0);
 	}
 
 	public virtual void GamePauseImmediately()
@@ -137,7 +137,7 @@ public class GameUICtl : MonoBehaviour
 	{
 		if (mOnFocusTrue)
 		{
-			mUITimeCount.InitShow((float)0, false);
+			mUITimeCount.InitShow(0, false);
 			mOnFocusTrue = false;
 		}
 		else if (isInTimeCount())
@@ -145,7 +145,7 @@ public class GameUICtl : MonoBehaviour
 			UITimeCount.ResumeCountSound();
 		}
 		EndShowBlackBg();
-		UIBgPause.MoveBack((float)0);
+		UIBgPause.MoveBack(0);
 		UIBgBtnPause.MoveBack(0.4f);
 		GameMgr.instance.ResumeStart(mUITimeCount.getResumeStartTime());
 	}
@@ -180,18 +180,18 @@ public class GameUICtl : MonoBehaviour
 		else
 		{
 			EndShowBlackBg();
-			UIBgPause.MoveBack((float)0);
+			UIBgPause.MoveBack(0);
 			UIBgBtnPause.MoveBack(0.4f);
 			mIsInResumeDelay = true;
-			mResumingTemp = (float)0;
+			mResumingTemp = 0;
 		}
 	}
 
 	public virtual void GotoMainMenu()
 	{
 		UICover.SetActiveRecursively(true);
-		UIGameIfo1.MoveBack((float)0);
-		UIGameIfo2.MoveBack((float)0);
+		UIGameIfo1.MoveBack(0);
+		UIGameIfo2.MoveBack(0);
 		CoverUIInit();
 		mGameMng.ReturnMenu();
 	}
@@ -229,7 +229,7 @@ public class GameUICtl : MonoBehaviour
 		mOverBoardCtl.Reset();
 		UIRDistanceNum.text = UIDistanceNum.text;
 		UIPause.SetActiveRecursively(false);
-		mOverBoardCtl.ShowBoard((float)0);
+		mOverBoardCtl.ShowBoard(0);
 
 		CheckGameOverAchivs();
 		GameProcsCtl.ShowAd();
@@ -283,12 +283,12 @@ public class GameUICtl : MonoBehaviour
 		mKickBoxIfoShow.Init();
 		UIGameIfo1.ResetStartPos();
 		UIGameIfo2.ResetStartPos();
-		UIGameIfo1.MoveForward((float)0);
-		UIGameIfo2.MoveForward((float)0);
+		UIGameIfo1.MoveForward(0);
+		UIGameIfo2.MoveForward(0);
 		UIBgBtnPause.ResetStartPos();
 		UIBgPause.ResetStartPos();
 		mOverBoardCtl.ResetPos();
-		((UITweener1)UIPauseBtnTweenColor).ResetStart();
+		UIPauseBtnTweenColor.ResetStart();
 		mUIStoreCtl.ResetPos();
 		mUIStoreCtl.SetActive(false);
 		UIPause.SetActiveRecursively(false);
@@ -296,7 +296,7 @@ public class GameUICtl : MonoBehaviour
 		UIPause.SetActiveRecursively(true);
 		mInitInvis.InitGameStartInvis();
 		mShowStartStep = 0;
-		mShowStartTemp = (float)0;
+		mShowStartTemp = 0;
 		IsInGameStartShow = true;
 	}
 
@@ -304,13 +304,13 @@ public class GameUICtl : MonoBehaviour
 	{
 		if (mShowStartStep == 2)
 		{
-			UITaskWhenGameStart.MoveBack((float)0);
+			UITaskWhenGameStart.MoveBack(0);
 		}
 	}
 
 	public virtual void ShowGameToolUI()
 	{
-		ShowGameToolTimeTemp = (float)0;
+		ShowGameToolTimeTemp = 0;
 		var num = 0;
 		UIGameTools.SetActiveRecursively(false);
 		GoodsVO b = null;
@@ -452,7 +452,7 @@ public class GameUICtl : MonoBehaviour
 		if (mIsInResumeDelay)
 		{
 			mResumingTemp += spanTime;
-			if (mResumingTemp > (float)1)
+			if (mResumingTemp > 1)
 			{
 				mIsInResumeDelay = false;
 				GameMgr.instance.Resume();
@@ -472,11 +472,11 @@ public class GameUICtl : MonoBehaviour
 			string str = mTaskCompItems[0].ToString();
 			mTaskCompItems.RemoveAt(0);
 			PanelTaskCompShow.gameObject.transform.FindChild("ItemCWhenGameStart0/UILabel-desc").GetComponent<UILabel>().text = str;
-			PanelTaskCompShow.MoveForward((float)0);
+			PanelTaskCompShow.MoveForward(0);
 			GameSoundMgr.instance.PlayTaskFinish();
-			yield return new WaitForSeconds((float)3);
-			PanelTaskCompShow.MoveBack((float)0);
-			yield return new WaitForSeconds((float)1);
+			yield return new WaitForSeconds(3);
+			PanelTaskCompShow.MoveBack(0);
+			yield return new WaitForSeconds(1);
 			mShowingComp = false;
 		}
 		if ((GameMgr.instance.gameState == GameState.Running) && IfShowGameTool)
@@ -500,7 +500,7 @@ public class GameUICtl : MonoBehaviour
 			{
 				return;
 			}
-			mShowStartTemp = (float)0;
+			mShowStartTemp = 0;
 			if (PlayerDataMgr.Instance().IsNewPlayer())
 			{
 				mHelpCtl.ShowHelp(); 
@@ -518,10 +518,10 @@ public class GameUICtl : MonoBehaviour
 				return;
 			}
 			mShowStartStep = 2;
-			mShowStartTemp = (float)0;
+			mShowStartTemp = 0;
 			if (mGameMng.GetRoundObjectiveList().length == 0)
 			{
-				mShowStartTemp = (float)3;
+				mShowStartTemp = 3;
 				IsInGameStartShow = false;
 			}
 			else
@@ -530,7 +530,7 @@ public class GameUICtl : MonoBehaviour
 			}
 			ShowGameToolUI();
 		}
-		else if (step == 2 && (mShowStartTemp > (float)3))
+		else if (step == 2 && (mShowStartTemp > 3))
 		{
 			PauseSetTaskInvis();
 			IsInGameStartShow = false;
@@ -539,7 +539,7 @@ public class GameUICtl : MonoBehaviour
 
 	public virtual void ShowStoreMainBtns2Invis()
 	{
-		PanelMainStartBtn.MoveForward((float)0);
+		PanelMainStartBtn.MoveForward(0);
 		PanelMainRankBtn.MoveForward(0.1f);
 		PanelMainMoreBtn.MoveForward(0.2f);
 		PanelMainStoreBtn.MoveForward(0.3f);
@@ -555,7 +555,7 @@ public class GameUICtl : MonoBehaviour
 
 	public virtual void ShowRankMainBtns2Invis()
 	{
-		PanelMainStartBtn.MoveForward((float)0);
+		PanelMainStartBtn.MoveForward(0);
 		PanelMainStoreBtn.MoveForward(0.1f);
 		PanelMainMoreBtn.MoveForward(0.2f);
 		PanelMainRankBtn.MoveForward(0.3f);
@@ -571,7 +571,7 @@ public class GameUICtl : MonoBehaviour
 
 	public virtual void ShowAchivsMainBtns2Invis()
 	{
-		PanelMainStartBtn.MoveForward((float)0);
+		PanelMainStartBtn.MoveForward(0);
 		PanelMainStoreBtn.MoveForward(0.1f);
 		PanelMainRankBtn.MoveForward(0.2f);
 		PanelMainMoreBtn.MoveForward(0.3f);

@@ -85,12 +85,11 @@ public class UIRankBoardCtl : MonoBehaviour
     {
         HighScore.text = ThousandFormat.GetFormatNum(PlayerDataMgr.Instance().GetHighestScore());
         LongestRun.text =
-            (System.String)(System.Object)("" + PlayerDataMgr.Instance().GetLongestRun());
+            "" + PlayerDataMgr.Instance().GetLongestRun();
         MostCoins.text =
-            (System.String)(System.Object)("" + PlayerDataMgr.Instance().GetMostCoins());
+            "" + PlayerDataMgr.Instance().GetMostCoins();
         Multiple.text =
-            (System.String)(System.Object)
-                ("x " + (PlayerDataMgr.Instance().GetFinishedObjectiveCount() + 1));
+            "x " + (PlayerDataMgr.Instance().GetFinishedObjectiveCount() + 1);
     }
 
     void InitInvisStoreBtnShadow()
@@ -108,12 +107,7 @@ public class UIRankBoardCtl : MonoBehaviour
         UnityScript.Lang.Array objectList = PlayerDataMgr.Instance().GetObjectiveList();
         for (int i = 0; i < objectList.length; i++)
         {
-            System.Object item = objectList[i];
-            if (!(item is ObjectiveVO))
-            {
-                item = Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof (ObjectiveVO));
-            }
-            ObjectiveVO vo = (ObjectiveVO) item;
+            ObjectiveVO vo = (ObjectiveVO) objectList[i];
             ((UISprite)
                 mStoreUIAchivsVO[i].transform.FindChild("UISprite-icon").GetComponent(
                     typeof (UISprite))).spriteName =
@@ -149,12 +143,12 @@ public class UIRankBoardCtl : MonoBehaviour
                 if (i < 6)
                 {
                     achivs.name =
-                        (System.String)(System.Object)("ItemC0" + (i + 4));
+                        "ItemC0" + (i + 4);
                 }
                 else
                 {
                     achivs.name =
-                        (System.String)(System.Object)("ItemC" + (i + 4));
+                        "ItemC" + (i + 4);
                 }
                 achivs.transform.parent = mAchivsGrid.transform;
                 achivs.transform.localScale = mAchivsVOTemp.transform.localScale;

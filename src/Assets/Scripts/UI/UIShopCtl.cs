@@ -37,7 +37,7 @@ public class UIShopCtl : MonoBehaviour
                 return;
             }
         }
-        ((Component) PanelShop).gameObject.SetActiveRecursively(true);
+        PanelShop.gameObject.SetActiveRecursively(true);
         InitInvisShadow();
         InitNum();
         CheckDiscount();
@@ -75,19 +75,14 @@ public class UIShopCtl : MonoBehaviour
         UnityScript.Lang.Array paylist = PlayerDataMgr.Instance().GetPayList();
         for (int i = 0; i < paylist.length; i++)
         {
-            System.Object item = paylist[i];
-            if (!(item is PayVO))
-            {
-                item = Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof (PayVO));
-            }
-            PayVO vo = (PayVO) item;
+            PayVO vo = (PayVO) paylist[i];
             ((UILabel)
                 ShopGrid.transform.FindChild("ItemD" + (i + 1) + "/UILabel-price").GetComponent(
                     typeof (UILabel))).text = "$" + vo.price;
             ((UILabel)
                 ShopGrid.transform.FindChild("ItemD" + (i + 1) + "/UILabel-desc-coinnum")
                     .GetComponent
-                    (typeof (UILabel))).text = (System.String)(System.Object)("" + vo.coin);
+                    (typeof (UILabel))).text = "" + vo.coin;
             ((shopcoinsIconPosFix)
                 ShopGrid.transform.FindChild("ItemD" + (i + 1) + "/UILabel-symbolCoins").
                 GetComponent(typeof (shopcoinsIconPosFix))).Init();
@@ -102,31 +97,25 @@ public class UIShopCtl : MonoBehaviour
         CheckIsInDiscount();
         if (!isDiscount)
         {
-            ((Component) PanelShop).gameObject.transform.FindChild("discount").gameObject
+            PanelShop.gameObject.transform.FindChild("discount").gameObject
                 .SetActiveRecursively
                 (false);
         }
         else
         {
             ((UILabel)
-                ((Component) PanelShop).gameObject.transform.FindChild(
+                PanelShop.gameObject.transform.FindChild(
                     "discount/UILabel-rate").GetComponent(typeof (UILabel))).text =
-                (System.String)(System.Object)(discountRate + "%");
+                discountRate + "%";
         }
         UnityScript.Lang.Array paylist = PlayerDataMgr.Instance().GetPayList();
         for (int i = 0; i < paylist.length; i++)
         {
-            System.Object item = paylist[i];
-            if (!(item is PayVO))
-            {
-                item = Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof (PayVO));
-            }
-            PayVO vo = (PayVO) item;
+            PayVO vo = (PayVO) paylist[i];
             if (!isDiscount)
             {
-                ((Component)
-                    ShopGrid.transform.FindChild("ItemD" + (i + 1) +
-                                                 "/UILabel-desc-discount")).gameObject
+                ShopGrid.transform.FindChild("ItemD" + (i + 1) +
+                                             "/UILabel-desc-discount").gameObject
                     .SetActiveRecursively(false);
             }
             else
@@ -134,7 +123,7 @@ public class UIShopCtl : MonoBehaviour
                 ((UILabel)
                     ShopGrid.transform.FindChild("ItemD" + (i + 1) + "/UILabel-desc-discount").
                     GetComponent(typeof (UILabel))).text =
-                    (System.String)(System.Object)(discountRate + "%");
+                    discountRate + "%";
             }
         }
     }

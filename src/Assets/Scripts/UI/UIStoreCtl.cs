@@ -36,7 +36,7 @@ public class UIStoreCtl : MonoBehaviour
         SetActive(true);
         InitInvisStoreBtnShadow();
         CheckUpgradeMaxLevelInvis();
-        ((Component) UIStore.transform.FindChild("Button - Back/btn-shadow")).active =
+        UIStore.transform.FindChild("Button - Back/btn-shadow").active =
             false;
         PanelStore.MoveForward(delay);
     }
@@ -108,25 +108,18 @@ public class UIStoreCtl : MonoBehaviour
         int i = 0;
         for (i = 0; i < mStoreUIUpgradeVO.Length; i++)
         {
-            ((Component)
-                mStoreUIUpgradeVO[i].transform.FindChild("UIBtnPng-Shadow")).active = false;
+            mStoreUIUpgradeVO[i].transform.FindChild("UIBtnPng-Shadow").active = false;
         }
         i = 0;
         for (i = 0; i < mStoreUIGoodsVO.Length; i++)
         {
-            ((Component)
-                mStoreUIGoodsVO[i].transform.FindChild("UIBtnPng-Shadow")).active = false;
+            mStoreUIGoodsVO[i].transform.FindChild("UIBtnPng-Shadow").active = false;
         }
     }
 
     public virtual void UpdateOneUpgrade(int i)
     {
-        System.Object item = PlayerDataMgr.Instance().GetUpgradeList()[i];
-        if (!(item is UpgradeVO))
-        {
-            item = Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof (UpgradeVO));
-        }
-        UpgradeVO vo = (UpgradeVO) item;
+        UpgradeVO vo = (UpgradeVO) PlayerDataMgr.Instance().GetUpgradeList()[i];
         string description = null;
         ((UpgradeBtnFunc) mStoreUIUpgradeVO[i].GetComponent(typeof (UpgradeBtnFunc))).index =
             i;
@@ -137,15 +130,15 @@ public class UIStoreCtl : MonoBehaviour
         ((UILabel)
             mStoreUIUpgradeVO[i].transform.FindChild("UILabel-curLevel").GetComponent(
                 typeof (UILabel))).text =
-            (System.String)(System.Object)("" + vo.level);
+            "" + vo.level;
         ((UILabel)
             mStoreUIUpgradeVO[i].transform.FindChild("UILabel-totalLevel").GetComponent(
                 typeof (UILabel))).text =
-            (System.String)(System.Object)("" + vo.maxLevel);
+            "" + vo.maxLevel;
         ((UISprite)
             mStoreUIUpgradeVO[i].transform.FindChild("UISprite-icon").GetComponent(
                 typeof (UISprite))).spriteName =
-            (System.String)(System.Object)("gameshop_Picon_" + i);
+            "gameshop_Picon_" + i;
         ((UISprite)
             mStoreUIUpgradeVO[i].transform.FindChild("UISprite-icon").GetComponent(
                 typeof (UISprite))).MakePixelPerfect();
@@ -172,10 +165,8 @@ public class UIStoreCtl : MonoBehaviour
             ((UILabel)
                 mStoreUIUpgradeVO[i].transform.FindChild("UILabel-upgrade").GetComponent(
                     typeof (UILabel))).text = "Max Level";
-            ((Component)
-                mStoreUIUpgradeVO[i].transform.FindChild("UILabel-price")).active = false;
-            ((Component)
-                mStoreUIUpgradeVO[i].transform.FindChild("UISprite-goldicon")).active = false;
+            mStoreUIUpgradeVO[i].transform.FindChild("UILabel-price").active = false;
+            mStoreUIUpgradeVO[i].transform.FindChild("UISprite-goldicon").active = false;
         }
         else
         {
@@ -200,7 +191,7 @@ public class UIStoreCtl : MonoBehaviour
         ((UILabel)
             mStoreUIUpgradeVO[i].transform.FindChild("UILabel-price").GetComponent(
                 typeof (UILabel))).text =
-            (System.String)(System.Object)("" + Rule.GetUpgradeCoin(vo.id, vo.level + 1));
+            "" + Rule.GetUpgradeCoin(vo.id, vo.level + 1);
         ((GoldIconPosFix)
             mStoreUIUpgradeVO[i].transform.FindChild("UISprite-goldicon").GetComponent(
                 typeof (GoldIconPosFix))).FixPos();
@@ -210,18 +201,11 @@ public class UIStoreCtl : MonoBehaviour
     {
         for (int i = 0; i < mStoreUIUpgradeVO.Length; i++)
         {
-            System.Object item = PlayerDataMgr.Instance().GetUpgradeList()[i];
-            if (!(item is UpgradeVO))
-            {
-                item = Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof (UpgradeVO));
-            }
-            UpgradeVO vo = (UpgradeVO) item;
+            UpgradeVO vo = (UpgradeVO) PlayerDataMgr.Instance().GetUpgradeList()[i];
             if (vo.level == vo.maxLevel)
             {
-                ((Component)
-                    mStoreUIUpgradeVO[i].transform.FindChild("UILabel-price")).active = false;
-                ((Component)
-                    mStoreUIUpgradeVO[i].transform.FindChild("UISprite-goldicon")).active =
+                mStoreUIUpgradeVO[i].transform.FindChild("UILabel-price").active = false;
+                mStoreUIUpgradeVO[i].transform.FindChild("UISprite-goldicon").active =
                     false;
             }
         }
@@ -229,19 +213,14 @@ public class UIStoreCtl : MonoBehaviour
 
     public virtual void UpdateOneGood(int i)
     {
-        System.Object item = PlayerDataMgr.Instance().GetGoodsList()[i];
-        if (!(item is GoodsVO))
-        {
-            item = Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof (GoodsVO));
-        }
-        GoodsVO vo = (GoodsVO) item;
+        GoodsVO vo = (GoodsVO) PlayerDataMgr.Instance().GetGoodsList()[i];
         string description = null;
         ((GoodsBtnFunc) mStoreUIGoodsVO[i].GetComponent(typeof (GoodsBtnFunc))).index = i;
         ((GoodsBtnFunc) mStoreUIGoodsVO[i].GetComponent(typeof (GoodsBtnFunc))).id = vo.id;
         ((UISprite)
             mStoreUIGoodsVO[i].transform.FindChild("UISprite-icon").GetComponent(
                 typeof (UISprite))).spriteName =
-            (System.String)(System.Object)("gameshop_Gicon_" + i);
+            "gameshop_Gicon_" + i;
         ((UISprite)
             mStoreUIGoodsVO[i].transform.FindChild("UISprite-icon").GetComponent(
                 typeof (UISprite))).MakePixelPerfect();
@@ -253,11 +232,11 @@ public class UIStoreCtl : MonoBehaviour
         ((UILabel)
             mStoreUIGoodsVO[i].transform.FindChild("UILabel-price").GetComponent(
                 typeof (UILabel))).text =
-            (System.String)(System.Object)("" + vo.price);
+            "" + vo.price;
         ((UILabel)
             mStoreUIGoodsVO[i].transform.FindChild("UILabel-count").GetComponent(
                 typeof (UILabel))).text =
-            (System.String)(System.Object)("" + vo.count);
+            "" + vo.count;
         ((GoldIconPosFix)
             mStoreUIGoodsVO[i].transform.FindChild("UISprite-goldicon").GetComponent(
                 typeof (GoldIconPosFix))).FixPos();
@@ -266,7 +245,7 @@ public class UIStoreCtl : MonoBehaviour
     public virtual void UpdateCoin()
     {
         mUICoin.text =
-            (System.String)(System.Object)("" + PlayerDataMgr.Instance().GetCoinCount());
+            "" + PlayerDataMgr.Instance().GetCoinCount();
     }
 
     void InitStoreArray()
@@ -290,7 +269,7 @@ public class UIStoreCtl : MonoBehaviour
             {
                 upgradevo = (GameObject) Instantiate(mUpgradeVOTemp);
                 upgradevo.name =
-                    (System.String)(System.Object)("ItemA" + (i + 1));
+                    "ItemA" + (i + 1);
                 upgradevo.transform.parent = mUpgradeGrid.transform;
                 upgradevo.transform.localScale = mUpgradeVOTemp.transform.localScale;
                 upgradevo.transform.localPosition = mUpgradeVOTemp.transform.localPosition;
@@ -318,7 +297,7 @@ public class UIStoreCtl : MonoBehaviour
             {
                 goodsvo = (GameObject) Instantiate(mGoodsVOTemp);
                 goodsvo.name =
-                    (System.String)(System.Object)("ItemB" + (i + 1));
+                    "ItemB" + (i + 1);
                 goodsvo.transform.parent = mGoodsGrid.transform;
                 goodsvo.transform.localScale = mGoodsVOTemp.transform.localScale;
                 goodsvo.transform.localPosition = mGoodsVOTemp.transform.localPosition;

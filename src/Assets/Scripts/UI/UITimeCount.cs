@@ -33,7 +33,7 @@ public class UITimeCount : MonoBehaviour
             mTimeCount = timeCount;
         }
         tiemCountSprite.spriteName =
-            (System.String)(System.Object)("timecount_" + timeCount);
+            "timecount_" + timeCount;
         tiemCountSprite.MakePixelPerfect();
     }
 
