@@ -40,47 +40,47 @@ public class DataParser
         goodsList.Clear();
         payList.Clear();
         TextAsset textAsset = Resources.Load("Config/gamedata") as TextAsset;
-        XMLParser xMLParser = new XMLParser();
+        XMLParser xmlParser = new XMLParser();
         if (textAsset != null)
         {
-            XMLNode xMLNode = xMLParser.Parse(textAsset.text);
-            foreach (XMLNode xMLNode2 in xMLNode.GetNodeList("root>0>objectives>0>element"))
+            XMLNode xmlNode = xmlParser.Parse(textAsset.text);
+            foreach (XMLNode node in xmlNode.GetNodeList("root>0>objectives>0>element"))
             {
                 ObjectiveVO objectiveVO = new ObjectiveVO();
-                objectiveVO.id = xMLNode2.GetValue("@id");
-                objectiveVO.index = int.Parse(xMLNode2.GetValue("@index"));
-                objectiveVO.type = int.Parse(xMLNode2.GetValue("@type"));
-                objectiveVO.name = xMLNode2.GetValue("@name");
-                objectiveVO.desc = xMLNode2.GetValue("@desc");
-                objectiveVO.param = xMLNode2.GetValue("@param");
+                objectiveVO.id = node.GetValue("@id");
+                objectiveVO.index = int.Parse(node.GetValue("@index"));
+                objectiveVO.type = int.Parse(node.GetValue("@type"));
+                objectiveVO.name = node.GetValue("@name");
+                objectiveVO.desc = node.GetValue("@desc");
+                objectiveVO.param = node.GetValue("@param");
                 objectiveList.Add(objectiveVO);
             }
-            foreach (XMLNode xMLNode3 in xMLNode.GetNodeList("root>0>upgrades>0>element"))
+            foreach (XMLNode node in xmlNode.GetNodeList("root>0>upgrades>0>element"))
             {
                 UpgradeVO upgradeVO = new UpgradeVO();
-                upgradeVO.id = xMLNode3.GetValue("@id");
-                upgradeVO.icon = xMLNode3.GetValue("@icon");
-                upgradeVO.desc = xMLNode3.GetValue("@desc");
-                upgradeVO.maxdesc = xMLNode3.GetValue("@maxdesc");
-                upgradeVO.maxLevel = int.Parse(xMLNode3.GetValue("@maxLevel"));
+                upgradeVO.id = node.GetValue("@id");
+                upgradeVO.icon = node.GetValue("@icon");
+                upgradeVO.desc = node.GetValue("@desc");
+                upgradeVO.maxdesc = node.GetValue("@maxdesc");
+                upgradeVO.maxLevel = int.Parse(node.GetValue("@maxLevel"));
                 upgradeList.Add(upgradeVO);
             }
-            foreach (XMLNode xMLNode4 in xMLNode.GetNodeList("root>0>goods>0>element"))
+            foreach (XMLNode node in xmlNode.GetNodeList("root>0>goods>0>element"))
             {
                 GoodsVO goodsVO = new GoodsVO();
-                goodsVO.id = xMLNode4.GetValue("@id");
-                goodsVO.icon = xMLNode4.GetValue("@icon");
-                goodsVO.desc = xMLNode4.GetValue("@desc");
-                goodsVO.price = int.Parse(xMLNode4.GetValue("@price"));
-                goodsVO.param = xMLNode4.GetValue("@param");
+                goodsVO.id = node.GetValue("@id");
+                goodsVO.icon = node.GetValue("@icon");
+                goodsVO.desc = node.GetValue("@desc");
+                goodsVO.price = int.Parse(node.GetValue("@price"));
+                goodsVO.param = node.GetValue("@param");
                 goodsList.Add(goodsVO);
             }
-            foreach (XMLNode xMLNode5 in xMLNode.GetNodeList("root>0>pay>0>element"))
+            foreach (XMLNode node in xmlNode.GetNodeList("root>0>pay>0>element"))
             {
                 PayVO payVO = new PayVO();
-                payVO.id = xMLNode5.GetValue("@id");
-                payVO.price = float.Parse(xMLNode5.GetValue("@price"));
-                payVO.coin = int.Parse(xMLNode5.GetValue("@coin"));
+                payVO.id = node.GetValue("@id");
+                payVO.price = float.Parse(node.GetValue("@price"));
+                payVO.coin = int.Parse(node.GetValue("@coin"));
                 payList.Add(payVO);
             }
         }
@@ -91,22 +91,22 @@ public class DataParser
     {
         foreach (ObjectiveVO objectiveVO in objectiveList)
         {
-            foreach (string text in playerData.objectiveIdList)
+            foreach (string objectiveId in playerData.objectiveIdList)
             {
-                if (objectiveVO.id.Equals(text))
+                if (objectiveVO.id.Equals(objectiveId))
                 {
                     objectiveVO.isFinished = true;
                     break;
                 }
             }
         }
-        foreach (ObjectiveVO objectiveVO2 in objectiveList)
+        foreach (ObjectiveVO objectiveVO in objectiveList)
         {
-            foreach (string text2 in playerData.newObjectiveIdList)
+            foreach (string objectiveId in playerData.newObjectiveIdList)
             {
-                if (objectiveVO2.id.Equals(text2))
+                if (objectiveVO.id.Equals(objectiveId))
                 {
-                    objectiveVO2.isNew = true;
+                    objectiveVO.isNew = true;
                     break;
                 }
             }
@@ -124,11 +124,11 @@ public class DataParser
         }
         foreach (GoodsVO goodsVO in goodsList)
         {
-            foreach (DictionaryEntry dictionaryEntry2 in playerData.goodsMap)
+            foreach (DictionaryEntry dictionaryEntry in playerData.goodsMap)
             {
-                if (goodsVO.id.Equals(dictionaryEntry2.Key))
+                if (goodsVO.id.Equals(dictionaryEntry.Key))
                 {
-                    goodsVO.count = int.Parse(dictionaryEntry2.Value.ToString());
+                    goodsVO.count = int.Parse(dictionaryEntry.Value.ToString());
                     break;
                 }
             }
@@ -145,11 +145,11 @@ public class DataParser
                 playerData.objectiveIdList.Add(objectiveVO.id);
             }
         }
-        foreach (ObjectiveVO objectiveVO2 in objectiveList)
+        foreach (ObjectiveVO objectiveVO in objectiveList)
         {
-            if (objectiveVO2.isNew)
+            if (objectiveVO.isNew)
             {
-                playerData.newObjectiveIdList.Add(objectiveVO2.id);
+                playerData.newObjectiveIdList.Add(objectiveVO.id);
             }
         }
         foreach (UpgradeVO upgradeVO in upgradeList)

@@ -69,58 +69,57 @@ public class GameRoundInfo
     
     public virtual bool IsNoPowerUp()
     {
-        bool flag = invinNum == 0;
-        if (flag)
+        bool noPowerUp = invinNum == 0;
+        if (noPowerUp)
         {
-            flag = (invisNum == 0);
+            noPowerUp = (invisNum == 0);
         }
-        if (flag)
+        if (noPowerUp)
         {
-            flag = (magnetNum == 0);
+            noPowerUp = (magnetNum == 0);
         }
-        if (flag)
+        if (noPowerUp)
         {
-            flag = (boostNum == 0);
+            noPowerUp = (boostNum == 0);
         }
-        return flag;
+        return noPowerUp;
     }
     
     public virtual void AddGoods(string id)
     {
         goodsList.Add(id);
         int length = goodsList.length;
-        int num2 = 0;
+        int seqNum = 0;
         for (int i = length - 1; i >= 0; i--)
         {
-            string text = (string) goodsList[i];
-            if (text.Equals(id))
+            string goodsId = (string) goodsList[i];
+            if (goodsId.Equals(id))
             {
-                num2++;
+                seqNum++;
             }
             else
             {
                 break;
             }
         }
-        string text2 = id;
-        if (text2 == DataConstant.GOODS_MAGNET)
+        if (id == DataConstant.GOODS_MAGNET)
         {
-            maxMagnetSeqNum = Mathf.Max(maxMagnetSeqNum, num2);
-            maxInvinSeqNum = (maxInvisSeqNum = 0);
+            maxMagnetSeqNum = Mathf.Max(maxMagnetSeqNum, seqNum);
+            maxInvinSeqNum = maxInvisSeqNum = 0;
         }
         else
         {
-            if (text2 == DataConstant.GOODS_INVIN)
+            if (id == DataConstant.GOODS_INVIN)
             {
-                maxInvinSeqNum = Mathf.Max(maxInvinSeqNum, num2);
-                maxMagnetSeqNum = (maxInvisSeqNum = 0);
+                maxInvinSeqNum = Mathf.Max(maxInvinSeqNum, seqNum);
+                maxMagnetSeqNum = maxInvisSeqNum = 0;
             }
             else
             {
-                if (text2 == DataConstant.GOODS_INVIS)
+                if (id == DataConstant.GOODS_INVIS)
                 {
-                    maxInvisSeqNum = Mathf.Max(maxInvisSeqNum, num2);
-                    maxMagnetSeqNum = (maxInvinSeqNum = 0);
+                    maxInvisSeqNum = Mathf.Max(maxInvisSeqNum, seqNum);
+                    maxMagnetSeqNum = maxInvinSeqNum = 0;
                 }
                 else
                 {
