@@ -307,7 +307,7 @@ public class ResMgr : MonoBehaviour {
 			content.name = "content";
 			content.transform.parent = this.magnet.transform;
 			var contentSize = content.renderer.bounds.size;
-			contentSize.z = Mathf.Max(STONE_Z, (float) contentSize.z);
+			contentSize.z = Mathf.Max(STONE_Z, contentSize.z);
 			var kissContent = new GameObject("magnetKissContent");
 			this._AddTriggerBoxCollider(kissContent, new Vector3(0, 0, 0), contentSize, true);
 			kissContent.AddComponent(typeof(AttractiveKiss));
@@ -329,7 +329,7 @@ public class ResMgr : MonoBehaviour {
 			content.name = "content";
 			content.transform.parent = this.bigCoin.transform;
 			var contentSize = content.renderer.bounds.size;
-			contentSize.z = Mathf.Max(1.8f, (float) contentSize.z);
+			contentSize.z = Mathf.Max(STONE_Z, contentSize.z);
 			var kissContent = new GameObject("bigCoinKissContent");
 			this._AddTriggerBoxCollider(kissContent, new Vector3(0, 0, 0), contentSize, true);
 			kissContent.AddComponent(typeof(BigCoinKiss));
@@ -351,7 +351,7 @@ public class ResMgr : MonoBehaviour {
 			content.name = "content";
 			content.transform.parent = this.invinPot.transform;
 			var contentSize = content.renderer.bounds.size;
-			contentSize.z = Mathf.Max(STONE_Z, (float) contentSize.z);
+			contentSize.z = Mathf.Max(STONE_Z, contentSize.z);
 			var kissContent = new GameObject("invinPottKissContent");
 			this._AddTriggerBoxCollider(kissContent, new Vector3(0, 0, 0), contentSize, true);
 			kissContent.AddComponent(typeof(InvincibleKiss));
@@ -372,7 +372,7 @@ public class ResMgr : MonoBehaviour {
 			content.name = "content";
 			content.transform.parent = this.invisPot.transform;
 			var contentSize = content.renderer.bounds.size;
-			contentSize.z = Mathf.Max(STONE_Z, (float) contentSize.z);
+			contentSize.z = Mathf.Max(STONE_Z, contentSize.z);
 			var kissContent = new GameObject("invisPottKissContent");
 			this._AddTriggerBoxCollider(kissContent, new Vector3(0, 0, 0), contentSize, true);
 			kissContent.AddComponent(typeof(PassableKiss));

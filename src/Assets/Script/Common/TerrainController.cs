@@ -168,7 +168,7 @@ public class TerrainController
 	{
 		string style = STYLE[curStyleIndex] as string;
 		int count = 0;
-		if (style.Equals ("0"))
+		if (style.Equals (STYLE_GRID))
 			count = (int)GRID_PEROID_COUNT;
 		else {
 			Style tempStyle = StyleParser.Instance ().GetStyle (style);

@@ -345,7 +345,7 @@ public class GameUICtl : MonoBehaviour
 			{
 				objective = (ObjectiveVO) objectives[index];
 				desc = objective.desc;
-				if (objective.type == 103)
+				if (objective.type == DataConstant.OBJECTIVE_TYPE_SCORE)
 				{
 					desc = desc.Replace("{0}", ThousandFormat.GetFormatNum(int.Parse(objective.param)));
 				}
@@ -385,7 +385,7 @@ public class GameUICtl : MonoBehaviour
 				ObjectiveVO objective = (ObjectiveVO) objectives[index];
 				Transform item = UIPauseTaskShow[index].transform;
 				string desc = objective.desc;
-				if (objective.type == 103)
+				if (objective.type == DataConstant.OBJECTIVE_TYPE_SCORE)
 				{
 					desc = desc.Replace("{0}", ThousandFormat.GetFormatNum(int.Parse(objective.param)));
 				}
@@ -411,7 +411,7 @@ public class GameUICtl : MonoBehaviour
 				else if (!objective.isFinished)
 				{
 					UILabel procs = procsItem.GetComponent<UILabel>();
-					if (objective.type == 103)
+					if (objective.type == DataConstant.OBJECTIVE_TYPE_SCORE)
 					{
 						procs.text = "(" +
 							   ThousandFormat.GetFormatNum((int) objective.curValue) + "/" +

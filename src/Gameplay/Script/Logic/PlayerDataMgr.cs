@@ -28,7 +28,7 @@ public class PlayerDataMgr {
         	Debug.Log("player info local is empty and init");
             //初始化游戏数据
             playerData = new PlayerData();
-            Array objectiveList = GetUnfinishedObjectives(3);
+            Array objectiveList = GetUnfinishedObjectives(MAX_OBJECTIVE_COUNT);
             foreach(ObjectiveVO vo in objectiveList){
 				playerData.newObjectiveIdList.Add(vo.id);
 			}
