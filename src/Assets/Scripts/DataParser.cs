@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [Serializable]

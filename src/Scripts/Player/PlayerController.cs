@@ -1,5 +1,4 @@
 using Boo.Lang;
-using Boo.Lang.Runtime;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -316,7 +315,7 @@ public class PlayerController : MonoBehaviour
     {
         if (!GameMgr.instance.oepnDebugGUI)
             return;
-        GUI.Label(new Rect(200f, 0f, 100f, 20f), RuntimeServices.op_Addition("speed: ", (object)(Mathf.Round(this.verMoveSpeed * 10f) / 10f)));
+        GUI.Label(new Rect(200f, 0f, 100f, 20f), "speed: " + Mathf.Round(this.verMoveSpeed * 10f) / 10f);
     }
 
     public virtual void LandOn(GameObject gameObject)
