@@ -203,10 +203,9 @@ public class ResMgr : MonoBehaviour {
 	}
 
 	public virtual GameObject GetTrackSurface (Style style) {
-		foreach(StyleRes itry in trackSurfaceList){
-			var i = (StyleRes) itry;
-			if (i.styleId.Equals(style.id))
-				return i.gameObject;
+		foreach(StyleRes styleRes in trackSurfaceList){
+			if (styleRes.styleId.Equals(style.id))
+				return styleRes.gameObject;
 		}    
 		var newStyleRes = new StyleRes(style.id, this._InitTrackSurface(style));
 		trackSurfaceList.Add(newStyleRes);
@@ -214,10 +213,9 @@ public class ResMgr : MonoBehaviour {
 	}
 
 	public virtual GameObject GetTrackEdge (Style style) {
-		foreach(StyleRes itry in trackEdgeList){
-			var i = (StyleRes) itry;
-			if (i.styleId.Equals(style.id))
-				return i.gameObject;
+		foreach(StyleRes styleRes in trackEdgeList){
+			if (styleRes.styleId.Equals(style.id))
+				return styleRes.gameObject;
 		}    
 		var newStyleRes = new StyleRes(style.id, this._InitTrackEdge(style));
 		trackEdgeList.Add(newStyleRes);
@@ -225,10 +223,9 @@ public class ResMgr : MonoBehaviour {
 	}
 
 	public virtual GameObject GetTrackGrid (Style style) {
-		foreach(StyleRes itry in trackGridList){
-			var i = (StyleRes) itry;
-			if (i.styleId.Equals(style.id))
-				return i.gameObject;
+		foreach(StyleRes styleRes in trackGridList){
+			if (styleRes.styleId.Equals(style.id))
+				return styleRes.gameObject;
 		}    
 		var newStyleRes = new StyleRes(style.id, this._InitTrackGrid(style));
 		trackGridList.Add(newStyleRes);
@@ -236,10 +233,9 @@ public class ResMgr : MonoBehaviour {
 	}
 
 	public virtual GameObject GetBarrier (Style style) {
-		foreach(StyleRes itry in barrierList){
-			var i = (StyleRes) itry;
-			if (i.styleId.Equals(style.id))
-				return i.gameObject;
+		foreach(StyleRes styleRes in barrierList){
+			if (styleRes.styleId.Equals(style.id))
+				return styleRes.gameObject;
 		}    
 		var newStyleRes = new StyleRes(style.id, this._InitBarrier(style));
 		barrierList.Add(newStyleRes);
@@ -272,10 +268,9 @@ public class ResMgr : MonoBehaviour {
 	}
 
 	public virtual GameObject GetTrackHeader (Style style) {
-		foreach(StyleRes itry in trackHeaderList){
-			var i = (StyleRes) itry;
-			if (i.styleId.Equals(style.id))
-				return i.gameObject;
+		foreach(StyleRes styleRes in trackHeaderList){
+			if (styleRes.styleId.Equals(style.id))
+				return styleRes.gameObject;
 		}    
 		var newStyleRes = new StyleRes(style.id, this._InitTrackHeader(style));
 		trackHeaderList.Add(newStyleRes);

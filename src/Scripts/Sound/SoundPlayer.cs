@@ -17,7 +17,7 @@ public class SoundPlayer
 		if ( target == null )
 				Debug.LogError( "sound target is null !" );
 		this.gameObject = target;
-		this.backgroundMusicAudioSource = ( ( AudioSource )( ( gameObject.AddComponent( typeof( AudioSource ) ) ) ) );
+		this.backgroundMusicAudioSource = ( AudioSource )gameObject.AddComponent( typeof( AudioSource ) );
 	}
 	
 	public virtual  void  Play( AudioClip clip , bool  isLoop , float  volume  )
@@ -120,7 +120,7 @@ public class SoundPlayer
 				return item.audioSource;
 			}
 		}
-		AudioSource audio = ( ( AudioSource )( ( gameObject.AddComponent( typeof( AudioSource ) ) ) ) );
+		AudioSource audio = ( AudioSource )gameObject.AddComponent( typeof( AudioSource ) );
 		SoundItem soundItem = new SoundItem(audio);
 		itemList.Add ( soundItem );
 		soundItem.isIdle = false;

@@ -352,7 +352,7 @@ public class TerrainController
 				if(unitVO.type.Equals(UnitVO.TYPE_GRID) && !emptyUnitVO.id.Contains(tempSearchVO.id)){
 					continue;
 				}
-				var unitUI = unitItem.unitUI as GameObject;
+				var unitUI = unitItem.unitUI;
 				for (var j = 0; j<posLst.length; j++) {
 					var coin = new CoinItem (group, unitUI, (Vector3)posLst [j], style);
 					genCoinList.Add (coin);

@@ -311,20 +311,18 @@ public class GameUICtl : MonoBehaviour
 	public virtual void ShowGameToolUI()
 	{
 		ShowGameToolTimeTemp = 0;
-		var num = 0;
+		var index = 0;
 		UIGameTools.SetActiveRecursively(false);
-		GoodsVO b = null;
-		foreach (var item in PlayerDataMgr.Instance().GetGoodsList())
+		foreach (GoodsVO goods in PlayerDataMgr.Instance().GetGoodsList())
 		{
-			b = (GoodsVO) item;
-			if (b.count != 0)
+			if (goods.count != 0)
 			{
 				UIGameTools.SetActive(true);
-				UIGameTool[num].SetActiveRecursively(true);
-				UIGameTool[num].GetComponent<GoodsIngameBtnFunc>().id = b.id;
+				UIGameTool[index].SetActiveRecursively(true);
+				UIGameTool[index].GetComponent<GoodsIngameBtnFunc>().id = goods.id;
 				Debug.Log("show goods ...");
 			}
-			num++;
+			index++;
 		}
 		IfShowGameTool = true;
 	}

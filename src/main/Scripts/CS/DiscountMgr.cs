@@ -162,9 +162,9 @@ public class DiscountMgr
 
 	private long GetCurrentTimeMillis ()
 	{
-		DateTime ts1 = DateTime.UtcNow;
-		DateTime ts2 = new DateTime (1970, 1, 1, 0, 0, 0);
-		return (ts1 - ts2).Ticks / 10000;
+		DateTime now = DateTime.UtcNow;
+		DateTime epoch = new DateTime (1970, 1, 1, 0, 0, 0);
+		return (now - epoch).Ticks / 10000;
 	}
 
 }

@@ -107,8 +107,8 @@ public class UnitCacheMgr
 				}
 			}
 			
-			styleUnitCacheMap.Add(key.ToString(),cacheMap);
-			styleOriUIMap.Add(key.ToString(),oriUIMap);
+			styleUnitCacheMap.Add(key,cacheMap);
+			styleOriUIMap.Add(key,oriUIMap);
 		}
 	}
 	
@@ -226,7 +226,7 @@ public class UnitCacheMgr
     private void Draw(GameObject unitUI,UnitVO trackUnitData,Style style)
 	{
 	    //DrawTrackUnitBackground
-		GameObject trackUnitBackgrounWrapper=SpawnByName("bgUI")  as GameObject;
+		GameObject trackUnitBackgrounWrapper=SpawnByName("bgUI");
 		if(trackUnitData.type.Equals(UnitVO.TYPE_ENTITY))
 			DrawEntityTrackUnitBackground(trackUnitBackgrounWrapper.transform,trackUnitData,style);
 		else
@@ -238,21 +238,21 @@ public class UnitCacheMgr
 		//add left or right edge
 		if(trackUnitData.type.Equals( UnitVO.TYPE_ENTITY))
 		{
-			GameObject trackEdge=SpawnByPrefab(ResMgr.instance.GetTrackEdge(style))   as GameObject;
+			GameObject trackEdge=SpawnByPrefab(ResMgr.instance.GetTrackEdge(style));
 			trackEdge.transform.parent=unitUI.transform;
 			trackEdge.transform.localPosition=Vector3.zero;
 			trackEdge.transform.localRotation=Quaternion.identity;
 		}
 		
 		//DrawBarrier
-		GameObject barrierWrapper=SpawnByName("barrierUI")   as GameObject;
+		GameObject barrierWrapper=SpawnByName("barrierUI");
 		DrawBarriers(barrierWrapper.transform,trackUnitData,style);
 		barrierWrapper.transform.parent=unitUI.transform;
 		barrierWrapper.transform.localPosition=Vector3.zero;
 		barrierWrapper.transform.localRotation=Quaternion.identity;
 		
 		//DrawCoins
-		GameObject coinWrapper=SpawnByName("coinUI")  as GameObject;
+		GameObject coinWrapper=SpawnByName("coinUI");
 		DrawCoins(coinWrapper.transform,trackUnitData,style);
 		coinWrapper.transform.parent=unitUI.transform;
 		coinWrapper.transform.localPosition=Vector3.zero;
@@ -262,10 +262,10 @@ public class UnitCacheMgr
 	//在轨道上绘制出背景
 	private void DrawEntityTrackUnitBackground (Transform parentTransform,UnitVO unitVO,Style style)
 	{
-		GameObject entityBg=SpawnByName("entityBgContainer") as GameObject ;
+		GameObject entityBg=SpawnByName("entityBgContainer");
 		
 		//背景
-		GameObject entityBgUI=SpawnByPrefab(ResMgr.instance.GetTrackSurface(style)) as GameObject;
+		GameObject entityBgUI=SpawnByPrefab(ResMgr.instance.GetTrackSurface(style));
 		entityBgUI.transform.parent=entityBg.transform;
 		entityBgUI.transform.localPosition=Vector3.zero;
 		entityBgUI.transform.localRotation=Quaternion.identity;
@@ -279,12 +279,12 @@ public class UnitCacheMgr
 	private void DrawGridTrackUnitBackground(Transform parentTransform,UnitVO unitVO,Style style)
 	{
 	    GameObject trackUnitBox=ResMgr.instance.GetTrackGrid(style);	
-		Vector3 boxSize=((trackUnitBox.transform.Find("trackGridBox").GetComponent(typeof(BoxCollider)) as BoxCollider)).size;
+		Vector3 boxSize=(trackUnitBox.transform.Find("trackGridBox").GetComponent(typeof(BoxCollider)) as BoxCollider).size;
 		
 		Hashtable map=unitVO.gridMap;
 		if(map.Count>0)
 		{	
-			GameObject wrapper=SpawnByName("gridContainer") as GameObject;
+			GameObject wrapper=SpawnByName("gridContainer");
 			foreach(string key in lmr)
 			{
 				if(map.Contains(key))
@@ -298,7 +298,7 @@ public class UnitCacheMgr
 					else
 						cnt=3;
 					
-					GameObject trackUnitGrid=SpawnByPrefab(ResMgr.instance.GetTrackGrid(style)) as GameObject;
+					GameObject trackUnitGrid=SpawnByPrefab(ResMgr.instance.GetTrackGrid(style));
 					
 					float posX=(cnt-1)*boxSize.x+boxSize.x/2;
 					Vector3 gridPosition=trackUnitGrid.transform.localPosition;
@@ -332,7 +332,7 @@ public class UnitCacheMgr
 		Hashtable map=unitVO.barrierMap;
 		if(map.Count>0)
 		{	
-			GameObject wrapper=SpawnByName("barrierContainer") as GameObject;
+			GameObject wrapper=SpawnByName("barrierContainer");
 		    for(int i=1;i<4;i++)
 		    {
 			   for(int j=1;j<4;j++)
@@ -341,7 +341,7 @@ public class UnitCacheMgr
 				  {  
 				  	   if(map.ContainsKey(new Vector3(i,j,k).ToString()))
 				  	   {
-							GameObject barriter=SpawnByPrefab(ResMgr.instance.GetBarrier(style)) as GameObject;
+							GameObject barriter=SpawnByPrefab(ResMgr.instance.GetBarrier(style));
 							barriter.transform.parent=wrapper.transform;
 							
 							Vector3 barrierPosition=barriter.transform.localPosition;
@@ -372,9 +372,9 @@ public class UnitCacheMgr
 	private void DrawCoins(Transform parentTransform,UnitVO unitVO,Style style)
 	{
 		GameObject trackUnitBox=ResMgr.instance.GetTrackGrid(style);	
-		Vector3 boxSize=((trackUnitBox.transform.Find("trackGridBox").GetComponent(typeof(BoxCollider)) as BoxCollider)).size;
+		Vector3 boxSize=(trackUnitBox.transform.Find("trackGridBox").GetComponent(typeof(BoxCollider)) as BoxCollider).size;
 		Hashtable coinsMap=unitVO.coinsMap;
-		GameObject wrapper=SpawnByName("coinContainer") as GameObject;
+		GameObject wrapper=SpawnByName("coinContainer");
 		wrapper.transform.parent=parentTransform;
 	    Vector3 wrapperPosition=wrapper.transform.localPosition;
 	    wrapperPosition.y=0;
