@@ -89,15 +89,14 @@ public class UIStoreCtl : MonoBehaviour
     void InitStore()
     {
         InitStoreArray();
-        UnityScript.Lang.Array upgradelist = PlayerDataMgr.Instance().GetUpgradeList();
+        UnityScript.Lang.Array list = PlayerDataMgr.Instance().GetUpgradeList();
         int i = 0;
-        for (i = 0; i < upgradelist.length; i++)
+        for (i = 0; i < list.length; i++)
         {
             UpdateOneUpgrade(i);
         }
-        upgradelist = PlayerDataMgr.Instance().GetGoodsList();
-        i = 0;
-        for (i = 0; i < upgradelist.length; i++)
+        list = PlayerDataMgr.Instance().GetGoodsList();
+        for (i = 0; i < list.length; i++)
         {
             UpdateOneGood(i);
         }
@@ -110,7 +109,6 @@ public class UIStoreCtl : MonoBehaviour
         {
             mStoreUIUpgradeVO[i].transform.FindChild("UIBtnPng-Shadow").active = false;
         }
-        i = 0;
         for (i = 0; i < mStoreUIGoodsVO.Length; i++)
         {
             mStoreUIGoodsVO[i].transform.FindChild("UIBtnPng-Shadow").active = false;
@@ -250,12 +248,12 @@ public class UIStoreCtl : MonoBehaviour
 
     void InitStoreArray()
     {
-        UnityScript.Lang.Array upgradelist = null;
+        UnityScript.Lang.Array list = null;
         int i = 0;
         if (mStoreUIUpgradeVO == null)
         {
-            upgradelist = PlayerDataMgr.Instance().GetUpgradeList();
-            mStoreUIUpgradeVO = new GameObject[upgradelist.length];
+            list = PlayerDataMgr.Instance().GetUpgradeList();
+            mStoreUIUpgradeVO = new GameObject[list.length];
             mStoreUIUpgradeVO[0] = mUpgradeVO0;
             ((GoldIconPosFix)
                 mStoreUIUpgradeVO[0].transform.FindChild("UISprite-goldicon").GetComponent(
@@ -265,7 +263,7 @@ public class UIStoreCtl : MonoBehaviour
                 mStoreUIUpgradeVO[1].transform.FindChild("UISprite-goldicon").GetComponent(
                     typeof (GoldIconPosFix))).Init();
             GameObject upgradevo = null;
-            for (i = 2; i < upgradelist.length; i++)
+            for (i = 2; i < list.length; i++)
             {
                 upgradevo = (GameObject) Instantiate(mUpgradeVOTemp);
                 upgradevo.name =
@@ -282,8 +280,8 @@ public class UIStoreCtl : MonoBehaviour
         }
         if (mStoreUIGoodsVO == null)
         {
-            upgradelist = PlayerDataMgr.Instance().GetGoodsList();
-            mStoreUIGoodsVO = new GameObject[upgradelist.length];
+            list = PlayerDataMgr.Instance().GetGoodsList();
+            mStoreUIGoodsVO = new GameObject[list.length];
             mStoreUIGoodsVO[0] = mGoodsVO0;
             ((GoldIconPosFix)
                 mStoreUIGoodsVO[0].transform.FindChild("UISprite-goldicon").GetComponent(
@@ -293,7 +291,7 @@ public class UIStoreCtl : MonoBehaviour
                 mStoreUIGoodsVO[1].transform.FindChild("UISprite-goldicon").GetComponent(
                     typeof (GoldIconPosFix))).Init();
             GameObject goodsvo = null;
-            for (i = 2; i < upgradelist.length; i++)
+            for (i = 2; i < list.length; i++)
             {
                 goodsvo = (GameObject) Instantiate(mGoodsVOTemp);
                 goodsvo.name =
