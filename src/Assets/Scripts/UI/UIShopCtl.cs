@@ -111,7 +111,6 @@ public class UIShopCtl : MonoBehaviour
         UnityScript.Lang.Array paylist = PlayerDataMgr.Instance().GetPayList();
         for (int i = 0; i < paylist.length; i++)
         {
-            PayVO vo = (PayVO) paylist[i];
             if (!isDiscount)
             {
                 ShopGrid.transform.FindChild("ItemD" + (i + 1) +
