@@ -10,10 +10,10 @@ public class AndroidTests
 
 	static bool IsJpeg(string file) { byte[] b = File.ReadAllBytes(file); return b.Length > 100 && b[0] == 0xFF && b[1] == 0xD8; }
 
-	// A leaderboard as Facebook's side sends it: 30 friends, this player fifth.
-	static string Leaderboard()
+	// A leaderboard as Facebook's side sends it: 30 friends unless told, this player fifth.
+	static string Leaderboard(int friends = 30)
 	{
-		IEnumerable<string> rows = Enumerable.Range(0, 30).Select(i =>
+		IEnumerable<string> rows = Enumerable.Range(0, friends).Select(i =>
 			"{\"user\":{\"id\":\"" + (i == 4 ? "me42" : (100 + i).ToString()) + "\",\"name\":\"Friend " + i + "\"},\"score\":" + (5000 - i * 100) + "}");
 		return "send UIFbCtl UpdateScoreList {\"data\":[" + string.Join(",", rows) + "]}#me42";
 	}
@@ -80,6 +80,9 @@ public class AndroidTests
 			Assert.Equal("ME", HostSession.ShownLast(fromOver, "MEItem/UILabel-name"));
 			Assert.Null(HostSession.ShownLast(fromOver, "OverBoard/board/UILabel-score"));
 			Assert.NotNull(HostSession.ShownLast(host.Send("send UIFbCtl PanelFacobookEndShow", "wait 1"), "OverBoard/board/UILabel-score"));
+			string full = host.Send("send Button-Share OnSubmitClick", "send UIFbCtl SubmitStartLoading", Leaderboard(25), "wait 1");
+			Assert.Equal("Friend 24", HostSession.ShownLast(full, "ItemFB000000025/UILabel-name"));
+			Assert.Null(HostSession.ShownLast(full, "Facebook/ShowMore"));
 		}
 	}
 

@@ -86,6 +86,9 @@ public class BoardTests
 			string menu = host.Send("send GameUICtl GamePause", "wait 1", "send GameUICtl GotoMainMenu", "wait 1");
 			Assert.Equal("Travel", HostSession.ShownLast(menu, "MainStartBtn/zi"));
 			Assert.Null(HostSession.ShownLast(menu, "Panel - Pause/UILabel-title"));
+			string early = host.Send("send GameUICtl MainTravel", "wait 0.2", "send GameUICtl GamePause", "wait 1", "send GameUICtl GameResume", "wait 3.2");
+			Assert.Equal("timecount_1", HostSession.ShownLast(early, "UISprite-count"));
+			Assert.Equal(0, Meters(early));
 		}
 	}
 

@@ -104,7 +104,7 @@ public class UIFacebookCtl : MonoBehaviour {
 
     public void AddFbItems() {
         int tNum = curShowItemNum + 25;
-        if(tNum > leaderBoardData.Count) {
+        if(tNum >= leaderBoardData.Count) {
             tNum = leaderBoardData.Count;
             mShowMoreItem.SetActiveRecursively(false);
         }

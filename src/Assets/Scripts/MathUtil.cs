@@ -12,7 +12,7 @@ public class MathUtil
         if (x == 0 && y >= 0)
 			return Mathf.PI/2;
         else if (x == 0 && y <= 0)
-			return -Mathf.PI/2;
+			return Mathf.PI*3/2;
 		
 		float atan = Mathf.Atan(y/x);
 		

@@ -109,6 +109,10 @@ public class UITimeCount : MonoBehaviour
         {
             return 0;
         }
+        if (DelayCount)
+        {
+            return mDelay - timeTemp + 3;
+        }
         return 3 - timeTemp;
     }
 }

@@ -13,7 +13,7 @@ public class TestKeyBoardAndPhone : MonoBehaviour
 
 	public void Update ()
 	{
-		if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsWebPlayer) {
+		if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsWebPlayer || Application.platform == RuntimePlatform.OSXEditor) {
 			horV = Input.GetAxisRaw ("Horizontal");
 		} else if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer) {
 			horV = -Input.acceleration.y;
